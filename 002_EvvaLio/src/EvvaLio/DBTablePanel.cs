@@ -1,0 +1,54 @@
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace EvvaLio
+{
+ /// <summary>
+ /// A table panel with the same transparent, user-painted, double-buffered setup as DBFlowPanel.
+ /// </summary>
+ public class DBTablePanel:TableLayoutPanel
+ {
+    // Required designer variable.
+    private System.ComponentModel.Container components = null;
+
+    public DBTablePanel()
+    {
+       InitializeComponent();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+      try
+      {
+         if (disposing && components != null)
+         {
+            components.Dispose();
+         }
+      }
+      finally
+      {
+         // Runs even if disposing the components throws, so base cleanup is never skipped.
+         base.Dispose(disposing);
+      }
+    }
+
+
+    #region Component Designer generated code
+    /// <summary>
+    /// Required method for Designer support - do not modify
+    /// the contents of this method with the code editor.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        Color cTransparent;
+        cTransparent = System.Drawing.Color.Transparent;
+        this.BackColor = cTransparent;
+        this.SetStyle(ControlStyles.UserPaint, true);
+        this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+        this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+    }
+    #endregion
+
+ }
+
+}
