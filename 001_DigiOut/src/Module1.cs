@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Drawing;
 using System.Windows.Forms;
 using DigiOut;
 
@@ -73,6 +74,50 @@ internal static unsafe partial class Module1 {
 		if (handle != null) {
 			DestroySelectHolder(handle);
 			FreeSelectHolder(handle);
+		}
+	}
+
+	// Create the selection form at the stored bounds, owned by the host window
+	//
+	internal static SelectHolder* CreateSelect(int parent, ConfigurationCallback* host, PosRect* pos, int getContextMsg, int context) {
+		DOutSelectForm form = new DOutSelectForm(host, getContextMsg, context);
+		form.StartPosition = FormStartPosition.Manual;
+		// An empty rectangle keeps the designer size at the given corner.
+		if (pos->Width > 0 && pos->Height > 0) {
+			form.Bounds = new Rectangle(pos->Left, pos->Top, pos->Width, pos->Height);
+		} else {
+			form.Location = new Point(pos->Left, pos->Top);
+		}
+		SelectHolder* holder = (SelectHolder*)Marshal.AllocHGlobal(sizeof(SelectHolder));
+		holder->Form = GCHandle.ToIntPtr(GCHandle.Alloc(form)).ToInt32();
+		holder->Owner = GCHandle.ToIntPtr(GCHandle.Alloc(Control.FromHandle(new IntPtr(parent)))).ToInt32();
+		return holder;
+	}
+
+	// Release the handles the holder keeps
+	//
+	internal static void DestroySelectHolder(SelectHolder* handle) {
+		GCHandle.FromIntPtr(new IntPtr(handle->Form)).Free();
+		GCHandle.FromIntPtr(new IntPtr(handle->Owner)).Free();
+		handle->Form = 0;
+		handle->Owner = 0;
+	}
+
+	internal static void FreeSelectHolder(SelectHolder* handle) {
+		Marshal.FreeHGlobal(new IntPtr(handle));
+	}
+
+	// Run the setup dialog modally; true when the list was accepted with OK
+	//
+	internal static bool RunSetup(int parent, ConfigurationCallback* host) {
+		using (DOutSetupForm form = new DOutSetupForm(host)) {
+			int count = host->GetConfigCount();
+			for (int ix = 0; ix < count; ++ix) {
+				form.AddRow(ix, host->GetConfigName(ix), host->GetConfigBits(ix), host->GetConfigOnToolbar(ix));
+			}
+			// The blank row last is the one that adds a configuration.
+			form.AddRow(count, "", 0, false);
+			return form.ShowDialog(Control.FromHandle(new IntPtr(parent))) == DialogResult.OK;
 		}
 	}
 }

@@ -39,6 +39,50 @@ public partial class DOutCfgError : System.Windows.Forms.Form {
 		}
 	}
 
+	private void InitializeComponent() {
+		this.components = new System.ComponentModel.Container();
+		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DOutCfgError));
+		this.mErrorProvider = new System.Windows.Forms.ErrorProvider(this.components);
+		this.label2 = new System.Windows.Forms.Label();
+		System.Windows.Forms.Button OkBtn = new System.Windows.Forms.Button();
+		((System.ComponentModel.ISupportInitialize)(this.mErrorProvider)).BeginInit();
+		this.SuspendLayout();
+		//
+		// mErrorProvider
+		//
+		this.mErrorProvider.BlinkStyle = System.Windows.Forms.ErrorBlinkStyle.NeverBlink;
+		this.mErrorProvider.ContainerControl = this;
+		//
+		// label2
+		//
+		resources.ApplyResources(this.label2, "label2");
+		this.label2.Name = "label2";
+		//
+		// OkBtn
+		//
+		resources.ApplyResources(OkBtn, "OK");
+		OkBtn.DialogResult = System.Windows.Forms.DialogResult.OK;
+		OkBtn.Name = "OK";
+		OkBtn.UseVisualStyleBackColor = true;
+		//
+		// DOutCfgError
+		//
+		this.AcceptButton = OkBtn;
+		resources.ApplyResources(this, "$this");
+		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+		this.CancelButton = OkBtn;
+		this.Controls.Add(this.label2);
+		this.Controls.Add(OkBtn);
+		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+		this.MaximizeBox = false;
+		this.MinimizeBox = false;
+		this.Name = "DOutCfgError";
+		this.ShowIcon = false;
+		this.ShowInTaskbar = false;
+		((System.ComponentModel.ISupportInitialize)(this.mErrorProvider)).EndInit();
+		this.ResumeLayout(false);
+	}
+
 	/// <summary>
 	/// Clean up any resources being used.
 	/// </summary>

@@ -31,6 +31,114 @@ namespace DigiOut
 
         private static int kCfgNameMaxSize = 32;
 
+        private int mIndex;
+        private bool mOnToolbar;
+
+        /// <summary>
+        /// A row for one configuration; a row with no name is the add row, showing only its add
+        /// button until it is clicked.
+        /// </summary>
+        public unsafe DOutConfigRow(ConfigurationCallback* host, int index, int width, string name, int bits, bool onToolbar)
+        {
+            mHost = host;
+            mIndex = index;
+            mOnToolbar = onToolbar;
+            using (new ManagedUtilities.CultureSetter(mHost->GetLCID()))
+            {
+                InitializeComponent();
+            }
+            this.Width = width;
+            this.Dock = DockStyle.Top;
+            mConfigName.MaxLength = kCfgNameMaxSize;
+            mConfigName.Text = name;
+            foreach (Button bit in BitButtons())
+            {
+                int ix = int.Parse((string)bit.Tag);
+                bool used = ((bits >> (ix + 8)) & 1) != 0;
+                bit.ImageIndex = !used ? 0 : (((bits >> ix) & 1) != 0 ? 2 : 1);
+            }
+            ShowCheck(false);
+            bool addRow = name.Length == 0;
+            mAddRemove.ImageIndex = addRow ? 1 : 0;
+            ShowControls(!addRow);
+        }
+
+        private Button[] BitButtons()
+        {
+            return new Button[] { mBit0, mBit1, mBit2, mBit3, mBit4, mBit5, mBit6, mBit7 };
+        }
+
+        public int Index()
+        {
+            return mIndex;
+        }
+
+        public bool OnToolbar()
+        {
+            return mOnToolbar;
+        }
+
+        public bool IsAddRow()
+        {
+            return mAddRemove.ImageIndex == 1;
+        }
+
+        /// <summary>
+        /// The bits the buttons show: grey sets an output low, green high, blank leaves it.
+        /// </summary>
+        public int Bits()
+        {
+            int bits = 0;
+            foreach (Button bit in BitButtons())
+            {
+                int ix = int.Parse((string)bit.Tag);
+                if (bit.ImageIndex > 0)
+                    bits |= 1 << (ix + 8);
+                if (bit.ImageIndex == 2)
+                    bits |= 1 << ix;
+            }
+            return bits;
+        }
+
+        /// <summary>
+        /// The add row becomes an editable row and a new add row follows it; any other row is
+        /// taken out of the list.
+        /// </summary>
+        private void AddRemove(object sender, System.EventArgs e)
+        {
+            DOutSetupForm form = (DOutSetupForm)this.Parent.Parent;
+            if (IsAddRow())
+            {
+                mAddRemove.ImageIndex = 0;
+                ShowControls(true);
+                form.AddRow(mIndex + 1, "", 0, false);
+                form.CheckNameConflicts();
+                SetNameFocus();
+            }
+            else
+            {
+                Parent.Controls.Remove(this);
+                form.CheckNameConflicts();
+                Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Moves a bit button on to its next image: blank, grey, green, and round again.
+        /// </summary>
+        private void CycleBit(object sender, System.EventArgs e)
+        {
+            Button bit = (Button)sender;
+            bit.ImageIndex = (bit.ImageIndex + 1) % mBitBtnImages.Images.Count;
+            ShowCheck(false);
+        }
+
+        private unsafe void ApplyConfig(object sender, System.EventArgs e)
+        {
+            mHost->ApplyBits(Bits());
+            ((DOutSetupForm)this.Parent.Parent).RefreshOutputState();
+        }
+
         /// <summary>
         /// Sets whether the controls are visible.
         /// </summary>
@@ -392,7 +500,14 @@ namespace DigiOut
             // Any edit clears the applied check, because the shown pattern no longer matches what
             // was applied.
             ShowCheck(false);
+            CheckNames();
+        }
 
+        /// <summary>
+        /// Flags every empty and duplicate name in the list.
+        /// </summary>
+        public void CheckNames()
+        {
             // Every control in the parent panel is cast to DOutConfigRow, so the panel must hold
             // only rows or the cast throws.
             Panel panel = (Panel)this.Parent;

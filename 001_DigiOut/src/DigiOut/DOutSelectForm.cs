@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using ManagedUtilities; // CultureSetter
 
 namespace DigiOut
 {
@@ -27,6 +28,69 @@ namespace DigiOut
 			kNonVistaMinSize = new Size(84, 52);
 		}
 	
+		public unsafe DOutSelectForm(ConfigurationCallback* host, int getContextMsg, int context)
+		{
+			mHost = host;
+			mGetContextMsg = getContextMsg;
+			mContext = context;
+			using (CultureSetter lang = new CultureSetter(mHost->GetLCID()))
+			{
+				InitializeComponent();
+			}
+			this.MinimumSize = (Environment.OSVersion.Version.Major >= 6) ? kVistaMinSize : kNonVistaMinSize;
+			RefreshOutputState(true);
+		}
+
+		/// <summary>
+		/// Checks each row whose configuration matches the output bits; with editList the rows
+		/// are built again, one per configuration shown on the toolbar, in list order.
+		/// </summary>
+		public unsafe void RefreshOutputState(bool editList)
+		{
+			if (editList)
+			{
+				mConfigList.SuspendLayout();
+				while (mConfigList.Controls.Count > 0)
+				{
+					mConfigList.Controls[0].Dispose();
+				}
+				int top = 0;
+				int count = mHost->GetConfigCount();
+				for (int ix = 0; ix < count; ++ix)
+				{
+					if (mHost->GetConfigOnToolbar(ix))
+					{
+						DOutSelectRow row = new DOutSelectRow(mHost, ix);
+						row.SetBounds(0, top, mConfigList.ClientSize.Width, row.Height);
+						mConfigList.Controls.Add(row);
+						top += row.Height;
+					}
+				}
+				mConfigList.ResumeLayout();
+			}
+
+			int bits = mHost->GetOutputBits();
+			foreach (DOutSelectRow row in mConfigList.Controls)
+			{
+				row.ShowCheck(ConfigurationCallback.Matches(mHost->GetConfigBits(row.ConfigIndex()), bits));
+			}
+		}
+
+		private unsafe void OnFormClosed(object sender, FormClosedEventArgs e)
+		{
+			mHost->SelectClosed();
+		}
+
+		private unsafe void OnMoved(object sender, EventArgs e)
+		{
+			mHost->SelectMoved(Left, Top, Width, Height);
+		}
+
+		private void OnSized(object sender, EventArgs e)
+		{
+			OnMoved(sender, e);
+		}
+
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using ManagedUtilities; // CultureSetter
 
 namespace DigiOut
 {
@@ -13,6 +14,39 @@ namespace DigiOut
 		private System.Windows.Forms.ImageList mCheckImages;
 		private System.Windows.Forms.ToolTip mTooltip;
 		private System.ComponentModel.IContainer components;
+		private int mIndex;
+
+		public unsafe DOutSelectRow(ConfigurationCallback* host, int index)
+		{
+			mHost = host;
+			mIndex = index;
+			using (CultureSetter lang = new CultureSetter(mHost->GetLCID()))
+			{
+				InitializeComponent();
+			}
+			string configName = mHost->GetConfigName(index);
+			SetName(configName);
+			mTooltip.SetToolTip(mConfiguration, configName);
+			this.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+		}
+
+		public int ConfigIndex()
+		{
+			return mIndex;
+		}
+
+		/// <summary>
+		/// Applies this row's configuration, then moves the check to the rows that now match.
+		/// </summary>
+		private unsafe void ApplyConfiguration(object sender, EventArgs e)
+		{
+			mHost->ApplyConfiguration(mIndex);
+			DOutSelectForm form = (DOutSelectForm)FindForm();
+			if (form != null)
+			{
+				form.RefreshOutputState(false);
+			}
+		}
 	
 	
 		/// <summary>

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using ManagedUtilities; // CultureSetter
 
 namespace DigiOut
 {
@@ -40,6 +41,111 @@ namespace DigiOut
 		private Color mPanelBorderCol;
 
 		/// <summary>
+		/// Builds the dialog in the host's language and puts the header bar and the list panel
+		/// where the designer placeholders stand; the bit labels move onto the header bar.
+		/// </summary>
+		public unsafe DOutSetupForm(ConfigurationCallback* host)
+		{
+			mHost = host;
+			int lcid = mHost->GetLCID();
+			using (CultureSetter lang = new CultureSetter(lcid))
+			{
+				InitializeComponent();
+			}
+
+			mHeaderBar = new ConfigListHeader(lcid);
+			mHeaderBar.Bounds = mHeaderPH.Bounds;
+			mHeaderBar.Anchor = mHeaderPH.Anchor;
+			mHeaderBar.Controls.Add(mHeadingCtrls);
+			mCfgList = new ConfigListPanel(lcid);
+			mCfgList.Bounds = mListPH.Bounds;
+			mCfgList.Anchor = mListPH.Anchor;
+			mCfgList.AutoScroll = true;
+			mCfgList.TabIndex = mListPH.TabIndex;
+			this.Controls.Remove(mHeaderPH);
+			this.Controls.Remove(mListPH);
+			mHeaderPH.Dispose();
+			mListPH.Dispose();
+			this.Controls.Add(mHeaderBar);
+			this.Controls.Add(mCfgList);
+
+			SetTransparency();
+			SetPanelBorderColor();
+		}
+
+		/// <summary>
+		/// Shows the output bits on the header labels (grey images 0-7, green 8-15) and checks
+		/// each row whose bits match them.
+		/// </summary>
+		public unsafe void RefreshOutputState()
+		{
+			int bits = mHost->GetOutputBits();
+			Label[] labels = { mBitsLabel1, mBitsLabel2, mBitsLabel3, mBitsLabel4, mBitsLabel5, mBitsLabel6, mBitsLabel7, mBitsLabel8 };
+			for (int inx = 0; inx < labels.Length; ++inx)
+			{
+				labels[inx].ImageIndex = ((bits >> inx) & 1) != 0 ? inx + 8 : inx;
+			}
+			foreach (DOutConfigRow row in mCfgList.Controls)
+			{
+				row.ShowCheck(!row.IsAddRow() && ConfigurationCallback.Matches(row.Bits(), bits));
+			}
+		}
+
+		private unsafe void ShowHelp(object sender, System.EventArgs e)
+		{
+			mHost->ShowHelp();
+		}
+
+		/// <summary>
+		/// On OK, a row with a name error shows the error dialog and keeps the setup open;
+		/// otherwise the rows, top to bottom, are written back to the host. Cancel writes nothing.
+		/// </summary>
+		private unsafe void OnClosing(object sender, FormClosingEventArgs e)
+		{
+			if (this.DialogResult != DialogResult.OK)
+				return;
+
+			List<DOutConfigRow> rows = new List<DOutConfigRow>();
+			foreach (DOutConfigRow row in mCfgList.Controls)
+			{
+				if (row.HasError())
+				{
+					using (DOutCfgError dlg = new DOutCfgError(row.GetError(), mHost->GetLCID()))
+					{
+						dlg.ShowDialog(this);
+					}
+					row.SetNameFocus();
+					e.Cancel = true;
+					return;
+				}
+				if (!row.IsAddRow())
+				{
+					rows.Add(row);
+				}
+			}
+			rows.Sort(delegate(DOutConfigRow a, DOutConfigRow b) { return a.Top.CompareTo(b.Top); });
+
+			string[] names = new string[rows.Count];
+			int[] bitsList = new int[rows.Count];
+			bool[] onToolbar = new bool[rows.Count];
+			for (int inx = 0; inx < rows.Count; ++inx)
+			{
+				names[inx] = rows[inx].ConfigName();
+				bitsList[inx] = rows[inx].Bits();
+				onToolbar[inx] = rows[inx].OnToolbar();
+			}
+			mHost->SetConfigurations(names, bitsList, onToolbar);
+		}
+
+		private void ReleaseComponents()
+		{
+			if (components != null)
+			{
+				components.Dispose();
+			}
+		}
+
+		/// <summary>
 		/// Builds one pattern row at the list width and appends it; rows keep insertion order. Name
 		/// focus is set only when the name is non-empty, so a blank new row does not take focus.
 		/// </summary>
@@ -49,6 +155,9 @@ namespace DigiOut
 			
 			row = new DOutConfigRow(mHost,index,mCfgList.Width, configName, bits, onToolbar);
 			mCfgList.Controls.Add(row);
+			// Rows dock to the top in reverse child order, so the newest goes to the front to
+			// stand last.
+			row.BringToFront();
 			
 			if (configName.Length > 0)
 			{
@@ -56,9 +165,15 @@ namespace DigiOut
 			}
 		}
 
+		/// <summary>
+		/// Runs the empty and duplicate name pass again, as after a row is removed.
+		/// </summary>
 		public void CheckNameConflicts()
 		{
-			return;
+			if (mCfgList.Controls.Count > 0)
+			{
+				((DOutConfigRow)mCfgList.Controls[0]).CheckNames();
+			}
 		}
 
 		
