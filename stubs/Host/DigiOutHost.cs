@@ -1,6 +1,7 @@
 // Stands in for the native application: the digital-output side that the DigiOut dialogs call
 // back into. Configurations and the output bits live in digiout.txt beside the program: the first
 // line holds the output bits, each further line a configuration (name, bits, on-toolbar) by tabs.
+extern alias DigiOutPart;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,7 +69,7 @@ namespace Host
 			Save();
 			if (mSelect != null)
 			{
-				Module1.UpdateSelectChecks(mSelect, false);
+				DigiOutPart::Module1.UpdateSelectChecks(mSelect, false);
 			}
 		}
 
@@ -81,7 +82,7 @@ namespace Host
 			Save();
 			if (mSelect != null)
 			{
-				Module1.UpdateSelectChecks(mSelect, true);
+				DigiOutPart::Module1.UpdateSelectChecks(mSelect, true);
 			}
 		}
 
@@ -94,7 +95,7 @@ namespace Host
 		{
 			fixed (PosRect* pos = &mSelectPos)
 			{
-				Module1.CloseSelect(mSelect, false, pos);
+				DigiOutPart::Module1.CloseSelect(mSelect, false, pos);
 			}
 			mSelect = null;
 			Console.WriteLine("select window closed at " + mSelectPos.Left + "," + mSelectPos.Top + " " + mSelectPos.Width + "x" + mSelectPos.Height);

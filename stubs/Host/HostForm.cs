@@ -1,5 +1,7 @@
 // Stands in for the native application: its main window, with one button per start that the
 // native code makes into a part. A command-line argument naming a start opens it directly.
+extern alias DigiOutPart;
+extern alias WelcomePart;
 using System;
 using System.Drawing;
 using System.IO;
@@ -13,6 +15,8 @@ namespace Host
 	{
 		private readonly DigiOutHost mDigiOut;
 		private readonly ConfigurationCallback* mDigiOutCallback;
+		private readonly WelcomeHost mWelcome;
+		private readonly WCtrCallback* mWelcomeCallback;
 		private readonly string mStart;
 		private readonly FlowLayoutPanel mButtons = new FlowLayoutPanel();
 
@@ -23,12 +27,23 @@ namespace Host
 			mDigiOut = new DigiOutHost(Path.Combine(dir, "digiout.txt"));
 			mDigiOutCallback = (ConfigurationCallback*)Marshal.AllocHGlobal(sizeof(ConfigurationCallback));
 			mDigiOutCallback->Host = GCHandle.ToIntPtr(GCHandle.Alloc(mDigiOut)).ToInt32();
+			mWelcome = new WelcomeHost(dir);
+			int welcome = GCHandle.ToIntPtr(GCHandle.Alloc(mWelcome)).ToInt32();
+			mWelcomeCallback = (WCtrCallback*)Marshal.AllocHGlobal(sizeof(WCtrCallback));
+			mWelcomeCallback->Host = welcome;
+			mWelcomeCallback->mBaseCallbacks = (IWCtrPaneCallbackBase*)Marshal.AllocHGlobal(sizeof(IWCtrPaneCallbackBase));
+			mWelcomeCallback->mBaseCallbacks->Host = welcome;
+			mWelcomeCallback->mMRUCallbacks = (MostRecentlyUsed.IMRUCallbacks*)Marshal.AllocHGlobal(sizeof(MostRecentlyUsed.IMRUCallbacks));
+			mWelcomeCallback->mMRUCallbacks->Host = welcome;
+			mWelcomeCallback->mGalleryCallbacks = (Gallery.IGalleryCallbacks*)Marshal.AllocHGlobal(sizeof(Gallery.IGalleryCallbacks));
+			mWelcomeCallback->mGalleryCallbacks->Host = welcome;
 
 			Text = "Host stand-in";
 			ClientSize = new Size(900, 600);
 			mButtons.Dock = DockStyle.Top;
 			mButtons.Height = 40;
 			Controls.Add(mButtons);
+			AddStart("Welcome window", "welcome", OpenWelcome);
 			AddStart("Digital output select", "select", OpenSelect);
 			AddStart("Digital output setup", "setup", OpenSetup);
 			Load += delegate { if (mStart != null) BeginInvoke(new MethodInvoker(delegate { Run(mStart); })); };
@@ -52,21 +67,39 @@ namespace Host
 			try { ((MethodInvoker)button.Tag)(); } catch (Exception e) { Console.WriteLine(e); }
 		}
 
+		// The welcome window is made once, centred on this window, with both panes; later it is
+		// only shown again.
+		private void OpenWelcome()
+		{
+			if (mWelcome.mMainForm != null)
+			{
+				WelcomePart::Module1.ShowMainForm(mWelcome.mMainForm, true);
+				return;
+			}
+			PosRect pos = new PosRect { Left = Left, Top = Top, Width = Width, Height = Height };
+			mWelcome.mMainForm = WelcomePart::Module1.CreateMainForm(Handle.ToInt32(), mWelcomeCallback, &pos, 0, 0);
+			mWelcome.mMRUPane = WelcomePart::Module1.CreateMRUPane();
+			WelcomePart::Module1.LoadMRUPane(mWelcome.mMainForm, mWelcome.mMRUPane);
+			WelcomePart::Module1.RefreshRecentFilesPane(mWelcome.mMRUPane);
+			mWelcome.mGalleryPane = WelcomePart::Module1.CreateGalleryPane();
+			WelcomePart::Module1.LoadGalleryPane(mWelcome.mMainForm, mWelcome.mGalleryPane);
+		}
+
 		private void OpenSelect()
 		{
 			if (mDigiOut.mSelect == null)
 			{
 				fixed (PosRect* pos = &mDigiOut.mSelectPos)
 				{
-					mDigiOut.mSelect = Module1.CreateSelect(Handle.ToInt32(), mDigiOutCallback, pos, 0, 0);
+					mDigiOut.mSelect = DigiOutPart::Module1.CreateSelect(Handle.ToInt32(), mDigiOutCallback, pos, 0, 0);
 				}
 			}
-			Module1.ShowSelect(mDigiOut.mSelect);
+			DigiOutPart::Module1.ShowSelect(mDigiOut.mSelect);
 		}
 
 		private void OpenSetup()
 		{
-			bool ok = Module1.RunSetup(Handle.ToInt32(), mDigiOutCallback);
+			bool ok = DigiOutPart::Module1.RunSetup(Handle.ToInt32(), mDigiOutCallback);
 			Console.WriteLine("setup closed with " + (ok ? "OK" : "Cancel"));
 		}
 

@@ -3,13 +3,13 @@ internal partial class Module1 {
 	public static extern int DestroyIcon(System.IntPtr hIcon);
 	[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint="SendMessage", CharSet=System.Runtime.InteropServices.CharSet.Auto, CallingConvention=System.Runtime.InteropServices.CallingConvention.Winapi)]
 	public static extern int SendMessage(System.IntPtr hWnd, int wMsg, System.IntPtr wParam, System.IntPtr lParam);
-	[System.Runtime.InteropServices.DllImport("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl
-		, EntryPoint="", SetLastError=true)]
+	[System.Runtime.InteropServices.DllImport("msvcrt.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl
+		, EntryPoint="malloc", SetLastError=true)]
 	[System.Runtime.CompilerServices.MethodImpl(
 		System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity] public static extern unsafe void *@new(uint p0);
-	[System.Runtime.InteropServices.DllImport("", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl
-		, EntryPoint="", SetLastError=true)]
+	[System.Runtime.InteropServices.DllImport("msvcrt.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl
+		, EntryPoint="free", SetLastError=true)]
 	[System.Runtime.CompilerServices.MethodImpl(
 		System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity] public static extern unsafe void delete(void *p0);
@@ -173,6 +173,51 @@ internal partial class Module1 {
 		System.IntPtr intPtr_1 = new System.IntPtr(*((int*) pane + 0));
 		System.Runtime.InteropServices.GCHandle gCHandle_1 = System.Runtime.InteropServices.GCHandle.FromIntPtr(intPtr_1);
 		((WelcomeCenterUI.WCtrMainForm) target).AddGalleryPane((WelcomeCenterUI.GalleryPane) gCHandle_1.Target);
+	}
+	/// <summary>
+	/// Fills a new holder: slot 0 a GCHandle to the form, slot 1 one to the host window that owns
+	/// it.
+	/// </summary>
+	internal static unsafe MainFormHolder* InitMainFormHolder(MainFormHolder* holder, int parent, WelcomeCenterUI.WCtrMainForm form) {
+		holder->Form = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(form)).ToInt32();
+		holder->Owner = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(System.Windows.Forms.Control.FromHandle(new System.IntPtr(parent)))).ToInt32();
+		return holder;
+	}
+	/// <summary>
+	/// Disposes the form and frees its holder; the pointer must not be used afterwards.
+	/// </summary>
+	internal static unsafe void FreeMainFormHolder(MainFormHolder* WCtrDlgH) {
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(WCtrDlgH->Form));
+		((System.Windows.Forms.Control) gCHandle.Target).Dispose();
+		gCHandle.Free();
+		System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(WCtrDlgH->Owner)).Free();
+		Module1.delete(WCtrDlgH);
+	}
+	internal static unsafe MRUPaneHolder* CreateMRUPane() {
+		MRUPaneHolder* holder = (MRUPaneHolder*)Module1.@new(4);
+		holder->Pane = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(new WelcomeCenterUI.MRUPane())).ToInt32();
+		return holder;
+	}
+	internal static unsafe void FreeMRUPaneHolder(MRUPaneHolder* pane) {
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(pane->Pane));
+		((System.Windows.Forms.Control) gCHandle.Target).Dispose();
+		gCHandle.Free();
+		Module1.delete(pane);
+	}
+	internal static unsafe GalleryPaneHolder* CreateGalleryPane() {
+		GalleryPaneHolder* holder = (GalleryPaneHolder*)Module1.@new(4);
+		holder->Pane = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(new WelcomeCenterUI.GalleryPane())).ToInt32();
+		return holder;
+	}
+	internal static unsafe void RefreshGalleryPane(GalleryPaneHolder* pane) {
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(pane->Pane));
+		((WelcomeCenterUI.GalleryPane) gCHandle.Target).RefreshAll();
+	}
+	internal static unsafe void FreeGalleryPaneHolder(GalleryPaneHolder* pane) {
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(pane->Pane));
+		((System.Windows.Forms.Control) gCHandle.Target).Dispose();
+		gCHandle.Free();
+		Module1.delete(pane);
 	}
 }
 public class IconPath {

@@ -136,7 +136,7 @@ namespace EvvaLio
             Rectangle boundsQQQ = GetTabRect(index);
 
             // Only re-paint those tabs which need repainting.
-            if (boundsQQQ.Left > clipBounds.Left)
+            if (boundsQQQ.IntersectsWith(clipBounds))
             {
                 // Order matters: fill, then border over the fill's edge, then text on top.
                 PaintTabBackground(graph, index, path);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using System.Resources;
@@ -101,6 +102,313 @@ namespace WelcomeCenterUI
         #endregion
 
         #region Private functions
+
+        /// <summary>
+        /// Builds the pane for the callbacks the main form stored, and swaps the designer
+        /// templates for the working tab control and item list.
+        /// </summary>
+        public unsafe GalleryPane()
+        {
+            InitializeComponent();
+            Interop.GetWelcomeCenterCallbacks(out mWCtrCallbacks);
+            mBaseCallback = mWCtrCallbacks->mBaseCallbacks;
+            mGalleryCallback = mWCtrCallbacks->mGalleryCallbacks;
+
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(GalleryPane));
+            kMnuShowInExplorer = resources.GetString("kMnuShowInExplorer");
+            kMnuShowUserGalleryInExplorer = resources.GetString("kMnuShowUserGalleryInExplorer");
+            kMnuShowSysGalleryInExplorer = resources.GetString("kMnuShowSysGalleryInExplorer");
+            kMnuShowContainingFolderInExplorer = resources.GetString("kMnuShowContainingFolderInExplorer");
+            kMnuShowFolderInExplorer = resources.GetString("kMnuShowFolderInExplorer");
+            kMnuOpenFile = resources.GetString("kMnuOpenFile");
+            kMnuOpenFolder = resources.GetString("kMnuOpenFolder");
+
+            SetupTabControl();
+            SetupItemListControl();
+            this.mItemList.MeasureItem += new MeasureItemEventHandler(this.mItemList_MeasureItem);
+            SetupKnownFileIconOverrides();
+        }
+
+        /// <summary>
+        /// Loads the host's tabs; mCurrentFolderIds gets a slot per tab id, -1 for none chosen.
+        /// </summary>
+        private unsafe void LoadTabs()
+        {
+            mTabControl.SuspendLayout();
+            mTabControl.TabPages.Clear();
+            int count = mGalleryCallback->GetTabCount();
+            for (int i = 0; i < count; ++i)
+            {
+                int tabId = mGalleryCallback->GetTabId(i);
+                int size = (mCurrentFolderIds == null) ? 0 : mCurrentFolderIds.Length;
+                if (tabId >= size)
+                {
+                    Array.Resize(ref mCurrentFolderIds, tabId + 1);
+                    for (int j = size; j <= tabId; ++j)
+                        mCurrentFolderIds[j] = -1;
+                }
+                // Adding the first tab selects it, which loads its tree.
+                mTabControl.AddTab(new TabSettings(tabId, mGalleryCallback->GetTabName(i), mGalleryCallback->IsSystemTab(i), mGalleryCallback->GetTabToolTip(i)));
+            }
+            mTabControl.ResumeLayout(true);
+        }
+
+        private int CurrentTabId()
+        {
+            return Convert.ToInt32(mTabControl.SelectedTab.Name);
+        }
+
+        /// <summary>
+        /// Builds the folder tree of the tab at tabIndex from the host's XML and selects the
+        /// folder last shown on that tab (or marked initial); a tab with one folder hides the tree.
+        /// </summary>
+        private unsafe void LoadFolderTree(int tabIndex)
+        {
+            if (tabIndex >= mTabControl.TabCount)
+                return;
+            int tabId = Convert.ToInt32(mTabControl.TabPages[tabIndex].Name);
+
+            mFolderTree.BeginUpdate();
+            mFolderTree.Tag = tabId;
+            mFolderTree.Nodes.Clear();
+            mItemList.ClearAllItems();
+            PopulateFolderImageList();
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.LoadXml(mGalleryCallback->GetFolderTreeXml(tabId));
+            SetupFolderTreeNodes(xmlDoc, tabId, false);
+            mFolderTree.EndUpdate();
+
+            HideFolderTree(mFolderTree.GetNodeCount(true) <= 1);
+            TreeNode[] current = mFolderTree.Nodes.Find(mCurrentFolderIds[tabId].ToString(), true);
+            if (current.Length > 0)
+                mFolderTree.SelectedNode = current[0];
+            else if (mFolderTree.Nodes.Count > 0)
+                mFolderTree.SelectedNode = mFolderTree.Nodes[0];
+        }
+
+        private unsafe void ShowMetaDataString(int folderId, string title)
+        {
+            string text = mGalleryCallback->GetFolderDescription(folderId);
+            mFolderMetaDataTitle.Text = title;
+            mFolderMetaDataText.Text = text;
+            mToolTip.SetToolTip(mFolderMetaDataText, text);
+        }
+
+        /// <summary>
+        /// Fills the item list with the folder's items, by title. Each item's Tag is a
+        /// ListBoxItemInfo (its index, and for a folder item the folder's id); its tooltip is its
+        /// path.
+        /// </summary>
+        private unsafe void SetupItemsList(int folderId)
+        {
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.LoadXml(mGalleryCallback->GetFolderItemsXml(folderId));
+            ArrayList items = new ArrayList();
+            int index = 0;
+            foreach (XmlNode xNode in xmlDoc.DocumentElement.ChildNodes)
+            {
+                String path = xNode.Attributes["path"].Value;
+                XmlAttribute attribFolder = xNode.Attributes["folderId"];
+                XmlAttribute attribDescription = xNode.Attributes["description"];
+                bool isFolder = attribFolder != null;
+
+                Image glyph = null;
+                if (isFolder)
+                {
+                    Icon folderIcon = mWCtrCallbacks->ResolveShellFolderIcon(WCtrFolderIconType.ICON_FOLDER_CLOSED, WCtrIconSize.LARGE_ICON);
+                    if (folderIcon != null)
+                        glyph = folderIcon.ToBitmap();
+                }
+                else if (mFileIconOverrides.ContainsKey(Path.GetExtension(path).ToLower() + "-large"))
+                {
+                    glyph = (Image)mFileIconOverrides[Path.GetExtension(path).ToLower() + "-large"];
+                }
+
+                ListBoxItemInfo info = new ListBoxItemInfo(index++, isFolder ? Convert.ToInt32(attribFolder.Value) : -1, isFolder, isFolder);
+                ListBoxItemEx item = new ListBoxItemEx(glyph, xNode.Attributes["name"].Value, (attribDescription != null) ? attribDescription.Value : String.Empty, info);
+                item.ToolTipText = path;
+                items.Add(item);
+            }
+            items.Sort(new ListBoxItemTitleComparer());
+
+            mItemList.BeginUpdate();
+            mItemList.ClearAllItems();
+            mItemList.AddRange(items);
+            mItemList.EndUpdate();
+        }
+
+        private void mItemList_MeasureItem(object sender, MeasureItemEventArgs e)
+        {
+            ListBoxItemEx item = mItemList.GetItemAt(e.Index);
+            if (item != null)
+                e.ItemHeight = ((Size)item.Bounds).Height;
+        }
+
+        /// <summary>
+        /// Shows the folder's banner behind its title, or the default banner; the image is only
+        /// loaded again when the banner path changes.
+        /// </summary>
+        private unsafe void SetNodeBannerBackground(int folderId)
+        {
+            string bannerPath = mGalleryCallback->GetFolderBanner(folderId);
+            if (bannerPath == mCachedImagePath)
+                return;
+            mCachedImagePath = bannerPath;
+
+            if (!String.IsNullOrEmpty(bannerPath) && File.Exists(bannerPath))
+                mFolderMetaPnl.BackgroundImage = Image.FromFile(bannerPath);
+            else
+                mFolderMetaPnl.BackgroundImage = GetDefaultNodeBannerBkgnd();
+            SetupBackgroundImages();
+            if (!mFolderTree.Visible && mFolderMetaBkgndWide != null)
+                mFolderMetaPnl.BackgroundImage = mFolderMetaBkgndWide;
+        }
+
+        private ListBoxItemEx SelectedListItem()
+        {
+            int index = ((ListBox)mItemList).SelectedIndex;
+            return (index < 0) ? null : mItemList.GetItemAt(index);
+        }
+
+        /// <summary>
+        /// Opens (or clones) the selected file; a folder item selects its folder in the tree.
+        /// </summary>
+        private unsafe void OpenCurrentlySelectedListItem(bool clone)
+        {
+            ListBoxItemEx item = SelectedListItem();
+            if (item == null)
+                return;
+            ListBoxItemInfo info = (ListBoxItemInfo)item.Tag;
+            if (info.mIsFolder)
+            {
+                TreeNode[] nodes = mFolderTree.Nodes.Find(info.mFolderId.ToString(), true);
+                if (nodes.Length > 0)
+                    mFolderTree.SelectedNode = nodes[0];
+            }
+            else
+            {
+                mGalleryCallback->OpenItem(item.ToolTipText, clone);
+            }
+        }
+
+        private unsafe void OpenPlaybackFileListItem()
+        {
+            ListBoxItemEx item = SelectedListItem();
+            if (item != null && !((ListBoxItemInfo)item.Tag).mIsFolder)
+                mGalleryCallback->OpenPlaybackItem(item.ToolTipText);
+        }
+
+        /// <summary>
+        /// Shows the current tab's gallery folder, or with root its top folder, in the file
+        /// browser.
+        /// </summary>
+        private unsafe void HandleManageTabCommand(object sender, bool root)
+        {
+            if (mTabControl.SelectedTab == null)
+                return;
+            string path;
+            if (root)
+                path = mGalleryCallback->GetTabRootPath(CurrentTabId());
+            else if (mFolderTree.SelectedNode != null)
+                path = mGalleryCallback->GetFolderPath(Convert.ToInt32(mFolderTree.SelectedNode.Name));
+            else
+                return;
+            mBaseCallback->ShowFolder(path);
+        }
+
+        private void GalleryPane_Load(object sender, EventArgs e)
+        {
+            SetupBackgroundImages();
+            SetupUACShieldControl();
+            mRefreshTimer.Enabled = true;
+        }
+
+        /// <summary>
+        /// The gallery is filled once the pane is up, so that the window shows without waiting.
+        /// </summary>
+        private void OnRefreshTimer_Tick(object sender, EventArgs e)
+        {
+            mRefreshTimer.Enabled = false;
+            RefreshAll();
+        }
+
+        /// <summary>
+        /// A right click selects the tab under the mouse and names the menu entries for its kind.
+        /// </summary>
+        private void mTabControl_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+                return;
+            int index = mTabControl.GetTabAtPoint(e.Location);
+            if (index >= 0)
+                mTabControl.SelectedIndex = index;
+            mExploreToolStripMenuItem.Text = kMnuShowInExplorer;
+            mExploreToolStripMenuItem.Enabled = mFolderTree.SelectedNode != null;
+            mExploreRootFolderToolStripMenuItem.Text = mTabControl.IsSystemTab(mTabControl.SelectedIndex) ? kMnuShowSysGalleryInExplorer : kMnuShowUserGalleryInExplorer;
+        }
+
+        private void mTabControl_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (mTabControl.SelectedIndex >= 0)
+                LoadFolderTree(mTabControl.SelectedIndex);
+        }
+
+        /// <summary>
+        /// Names the item menu's entries for the item under the mouse: a folder opens in the
+        /// gallery, and only a file can be cloned or played back.
+        /// </summary>
+        private void mItemList_MouseDown(object sender, MouseEventArgs e)
+        {
+            int index = mItemList.GetItemIndexAt(e.Location);
+            ListBoxItemEx item = (index < 0) ? null : mItemList.GetItemAt(index);
+            bool isFolder = item != null && ((ListBoxItemInfo)item.Tag).mIsFolder;
+            foreach (ToolStripItem entry in mItemsCtxtMenu.Items)
+                entry.Enabled = item != null;
+            mOpenFileToolStripMenuItem.Text = isFolder ? kMnuOpenFolder : kMnuOpenFile;
+            mShowContainingFolderInExplorerToolStripMenuItem.Text = isFolder ? kMnuShowFolderInExplorer : kMnuShowContainingFolderInExplorer;
+            mCloneDocumentSettingsToolStripMenuItem.Enabled = item != null && !isFolder;
+            mUseAsSourceForPlaybackFileToolStripMenuItem.Enabled = item != null && !isFolder;
+        }
+
+        /// <summary>
+        /// An expanded folder shows its open icon, a collapsed one its closed icon; the node's Tag
+        /// keeps whether it is expanded.
+        /// </summary>
+        private void mFolderTree_AfterExpand(object sender, TreeViewEventArgs e)
+        {
+            e.Node.Tag = true;
+            if (!String.IsNullOrEmpty(e.Node.SelectedImageKey))
+                e.Node.ImageKey = e.Node.SelectedImageKey;
+        }
+
+        private void mFolderTree_AfterCollapse(object sender, TreeViewEventArgs e)
+        {
+            e.Node.Tag = false;
+            string key = e.Node.SelectedImageKey;
+            if (!String.IsNullOrEmpty(key) && key.EndsWith("open"))
+                e.Node.ImageKey = key.Substring(0, key.Length - 4) + "closed";
+        }
+
+        private unsafe void mManageLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            if (mTabControl.SelectedTab != null)
+                mGalleryCallback->ManageGallery(CurrentTabId());
+        }
+
+        /// <summary>
+        /// Shows the folder that holds the selected file, or the selected folder itself.
+        /// </summary>
+        private unsafe void mShowContainingFolderInExplorerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ListBoxItemEx item = SelectedListItem();
+            if (item == null)
+                return;
+            ListBoxItemInfo info = (ListBoxItemInfo)item.Tag;
+            if (info.mIsFolder)
+                mBaseCallback->ShowFolder(mGalleryCallback->GetFolderPath(info.mFolderId));
+            else
+                mBaseCallback->ShowFolder(Path.GetDirectoryName(item.ToolTipText));
+        }
 
         /// <summary>
         /// Method to forcefully refresh the contents of gallery panel.
@@ -537,7 +845,7 @@ namespace WelcomeCenterUI
                 TreeNode[] tempTreeArr = this.mFolderTree.Nodes.Find(tmpsArr[i].ToString(), true);
                 for (int j = 0; j < tempTreeArr.Length; ++j)
                 {
-                    TreeNode treeNode = tempTreeArr[0];
+                    TreeNode treeNode = tempTreeArr[j];
                     if (treeNode != null) treeNode.Expand();
                 }
             }

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using MostRecentlyUsed;
-using WelcomeCenterUI.Utilities;
 using EvvaLio;
-using DemoAppCommon;
 
 namespace WelcomeCenterUI
 {
@@ -231,6 +230,181 @@ namespace WelcomeCenterUI
         {
             string filterString = mEdtSearch.Text;
             FilterList(filterString);
+        }
+
+        /// <summary>
+        /// Lists the recent files whose name holds the filter, ignoring case; each row's Tag is
+        /// the file's index in the host's list.
+        /// </summary>
+        private void FilterList(string filter)
+        {
+            mFileExtensionList = mMRUCallback->GetPlaybackExtensions();
+            mMRUList.BeginUpdate();
+            mMRUList.Items.Clear();
+            int count = mMRUCallback->GetCount();
+            for (int index = 0; index < count; ++index)
+            {
+                string path = mMRUCallback->GetPath(index);
+                string name = Path.GetFileName(path);
+                if (name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    ListViewItem item = new ListViewItem(name, 0);
+                    item.Tag = index;
+                    item.ToolTipText = path;
+                    mMRUList.Items.Add(item);
+                }
+            }
+            mColHdrFile.Width = mMRUList.ClientSize.Width;
+            mMRUList.EndUpdate();
+        }
+
+        /// <summary>
+        /// A file that no longer exists is reported, and taken off the list if the user agrees.
+        /// </summary>
+        private bool CheckFileExists(int index)
+        {
+            if (File.Exists(mMRUCallback->GetPath(index)))
+            {
+                return true;
+            }
+            if (MessageBox.Show(this, kFileNotExistsMsg + "\n\n" + kRemoveRefMsg, kRecentFilesTabTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            {
+                mMRUCallback->RemoveItem(index);
+                RefreshAll();
+            }
+            return false;
+        }
+
+        private void OpenFile(int index, bool clone)
+        {
+            if (CheckFileExists(index))
+            {
+                mMRUCallback->OpenFile(index, clone);
+            }
+        }
+
+        private void OpenPlaybackFile(int index)
+        {
+            if (CheckFileExists(index))
+            {
+                mMRUCallback->OpenPlaybackFile(index);
+            }
+        }
+
+        private void mBtnNew_Click(object sender, EventArgs e)
+        {
+            mMRUCallback->NewDocument();
+        }
+
+        private void mBtnOpen_Click(object sender, EventArgs e)
+        {
+            mLayoutPnl.Focus();
+            if (mMRUList.SelectedItems.Count > 0 && mMRUList.SelectedItems[0] != null)
+            {
+                int index = int.Parse(mMRUList.SelectedItems[0].Tag.ToString());
+                OpenFile(index, false);
+                mMRUList.SelectedItems.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The list menu's entries only apply when there is something on the list.
+        /// </summary>
+        private void mMRUTabControl_MouseDown(object sender, MouseEventArgs e)
+        {
+            bool any = mMRUCallback->GetCount() > 0;
+            mCleanupToolStripMenuItem.Enabled = any;
+            mClearAllToolStripMenuItem.Enabled = any;
+        }
+
+        /// <summary>
+        /// A right click selects the row under the mouse and shows the item menu for it, each
+        /// entry carrying the row's index; playback is offered for the playback file types only.
+        /// </summary>
+        private void mMRUList_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+                return;
+            ListViewItem item = mMRUList.GetItemAt(e.X, e.Y);
+            if (item == null)
+                return;
+            item.Selected = true;
+            foreach (ToolStripItem entry in mItemCtxtMenu.Items)
+            {
+                entry.Tag = item.Tag.ToString();
+            }
+            string extension = Path.GetExtension(item.ToolTipText);
+            mOpenAsPlaybackFileSourceToolStripMenuItem.Enabled = mFileExtensionList != null
+                && Array.Exists(mFileExtensionList, ext => string.Equals(ext, extension, StringComparison.OrdinalIgnoreCase));
+            mItemCtxtMenu.Show(mMRUList, e.Location);
+        }
+
+        private void mMRUList_MouseEnter(object sender, EventArgs e)
+        {
+            mMRUList.Invalidate();
+        }
+
+        private void mRemoveItemToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            int index = int.Parse(((ToolStripItem)sender).Tag.ToString());
+            if (index >= 0)
+            {
+                mMRUCallback->RemoveItem(index);
+                RefreshAll();
+            }
+        }
+
+        /// <summary>
+        /// Opens the folder that holds the file; a folder that is gone is reported, and its entry
+        /// taken off the list if the user agrees.
+        /// </summary>
+        private void mOpenFolderToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            int index = int.Parse(((ToolStripItem)sender).Tag.ToString());
+            if (index < 0)
+                return;
+            string folder = Path.GetDirectoryName(mMRUCallback->GetPath(index));
+            if (Directory.Exists(folder))
+            {
+                mBaseCallback->ShowFolder(folder);
+            }
+            else if (MessageBox.Show(this, kFolderNotExistMsg, kRecentFilesTabTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            {
+                mMRUCallback->RemoveItem(index);
+                RefreshAll();
+            }
+        }
+
+        private void mCleanupListToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show(this, kRemoveBrokenLinksMsg, kClearUnavailableMenuText, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+                return;
+            for (int index = mMRUCallback->GetCount() - 1; index >= 0; --index)
+            {
+                if (!File.Exists(mMRUCallback->GetPath(index)))
+                {
+                    mMRUCallback->RemoveItem(index);
+                }
+            }
+            RefreshAll();
+        }
+
+        private void mClearAllListToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show(this, kRemoveAllLinksMsg, kRemoveAllItemsMenuText, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+                return;
+            mMRUCallback->RemoveAll();
+            RefreshAll();
+        }
+
+        /// <summary>
+        /// Clone and Open follow the selection.
+        /// </summary>
+        private void mCloneEnablerTimer_Tick(object sender, EventArgs e)
+        {
+            bool selected = mMRUList.SelectedItems.Count > 0;
+            mBtnClone.Enabled = selected;
+            mBtnOpen.Enabled = selected;
         }
     }
 }
