@@ -1,3 +1,4 @@
+extern alias DigiOutPart;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -48,8 +49,8 @@ namespace Tests
 
 		private SelectHolder* OpenSelect(PosRect* pos)
 		{
-			SelectHolder* holder = Module1.CreateSelect(mOwner.Handle.ToInt32(), mCallback, pos, 0, 0);
-			Module1.ShowSelect(holder);
+			SelectHolder* holder = DigiOutPart::Module1.CreateSelect(mOwner.Handle.ToInt32(), mCallback, pos, 0, 0);
+			DigiOutPart::Module1.ShowSelect(holder);
 			return holder;
 		}
 
@@ -85,9 +86,9 @@ namespace Tests
 			// Pump sets only outputs 1 and 2 low; the rest are left, so it matches once they are low.
 			Assert.False(Checked(rows[2], "mState"));
 			mHost.Output = 0xFC;
-			Module1.UpdateSelectChecks(holder, false);
+			DigiOutPart::Module1.UpdateSelectChecks(holder, false);
 			Assert.True(Checked(rows[2], "mState"));
-			Module1.CloseSelect(holder, true, &pos);
+			DigiOutPart::Module1.CloseSelect(holder, true, &pos);
 		}
 
 		[Fact]
@@ -96,11 +97,11 @@ namespace Tests
 			PosRect pos = new PosRect();
 			SelectHolder* holder = OpenSelect(&pos);
 			mHost.OnToolbar[3] = true;
-			Module1.UpdateSelectChecks(holder, false);
+			DigiOutPart::Module1.UpdateSelectChecks(holder, false);
 			Assert.Equal(3, Rows(holder).Count);
-			Module1.UpdateSelectChecks(holder, true);
+			DigiOutPart::Module1.UpdateSelectChecks(holder, true);
 			Assert.Equal(4, Rows(holder).Count);
-			Module1.CloseSelect(holder, true, &pos);
+			DigiOutPart::Module1.CloseSelect(holder, true, &pos);
 		}
 
 		[Fact]
@@ -115,7 +116,7 @@ namespace Tests
 			Assert.Contains("closed", mHost.Calls);
 
 			PosRect back = new PosRect();
-			Module1.CloseSelect(holder, true, &back);
+			DigiOutPart::Module1.CloseSelect(holder, true, &back);
 			Assert.Equal(new[] { 60, 70, 200, 150 }, new[] { back.Left, back.Top, back.Width, back.Height });
 		}
 
@@ -130,7 +131,7 @@ namespace Tests
 		private bool RunSetup(Action<DOutSetupForm, List<DOutConfigRow>> steps)
 		{
 			Ui.OnOpen<DOutSetupForm>(form => steps(form, Rows(form)));
-			return Module1.RunSetup(mOwner.Handle.ToInt32(), mCallback);
+			return DigiOutPart::Module1.RunSetup(mOwner.Handle.ToInt32(), mCallback);
 		}
 
 		private static void Click(object owner, string button)
