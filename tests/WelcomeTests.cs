@@ -71,15 +71,15 @@ namespace Tests
 		public void ManageGallery(int tabId) { Calls.Add("manage " + tabId); }
 	}
 
-	[Collection("UI")]
-	public unsafe class WelcomeTests : IDisposable
+	// The welcome window as the host makes it: the callback blocks, an owner window, the holder.
+	internal unsafe class WelcomeWindow : IDisposable
 	{
-		private readonly TestWelcomeHost mHost = new TestWelcomeHost();
-		private readonly WCtrCallback* mCallback;
-		private readonly Form mOwner = new Form();
-		private MainFormHolder* mHolder;
+		public readonly TestWelcomeHost mHost = new TestWelcomeHost();
+		public readonly WCtrCallback* mCallback;
+		public readonly Form mOwner = new Form();
+		public MainFormHolder* mHolder;
 
-		public WelcomeTests()
+		public WelcomeWindow()
 		{
 			int host = System.Runtime.InteropServices.Marshal.ReadInt32(Ui.Callback(mHost));
 			mCallback = (WCtrCallback*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(WCtrCallback));
@@ -97,7 +97,7 @@ namespace Tests
 			mOwner.Dispose();
 		}
 
-		internal WCtrMainForm Open(int left, int top, int width, int height)
+		public WCtrMainForm Open(int left, int top, int width, int height)
 		{
 			PosRect pos = new PosRect { Left = left, Top = top, Width = width, Height = height };
 			mHolder = Welcome.CreateMainForm(mOwner.Handle.ToInt32(), mCallback, &pos, 0, 0);
@@ -105,6 +105,24 @@ namespace Tests
 			// The children show once the paint delay is over.
 			Ui.WaitFor(() => Ui.Field<Control>(form, "mStatusPanel").Visible);
 			return form;
+		}
+	}
+
+	[Collection("UI")]
+	public unsafe class WelcomeTests : IDisposable
+	{
+		private readonly WelcomeWindow mWindow = new WelcomeWindow();
+		private TestWelcomeHost mHost { get { return mWindow.mHost; } }
+		private MainFormHolder* mHolder { get { return mWindow.mHolder; } }
+
+		public void Dispose()
+		{
+			mWindow.Dispose();
+		}
+
+		private WCtrMainForm Open(int left, int top, int width, int height)
+		{
+			return mWindow.Open(left, top, width, height);
 		}
 
 		[Fact]
