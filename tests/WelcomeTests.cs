@@ -44,7 +44,8 @@ namespace Tests
 		public void RemoveItem(int index) { Calls.Add("remove " + Path.GetFileName(Recent[index])); Recent.RemoveAt(index); }
 		public void RemoveAll() { Calls.Add("remove all"); Recent.Clear(); }
 
-		// Two tabs; tab 0 has folders 1 (initial) and 2 holding 3 and 4 (2 and 3 shown expanded).
+		// Two tabs. Tab 0: Lessons (initial, bold), Examples > Heart > ECG (the first two shown
+		// expanded), and two categories with no id, both shown expanded.
 		public int GetTabCount() { return 2; }
 		public int GetTabId(int index) { return index; }
 		public string GetTabName(int index) { return index == 0 ? "System" : "User"; }
@@ -54,9 +55,12 @@ namespace Tests
 		public string GetFolderTreeXml(int tabId)
 		{
 			return tabId == 0
-				? "<g><f name='Lessons' id='1' fullPath='/g/L' initial='yes' bold='yes'/><f name='Examples' id='2' fullPath='/g/E' showExpanded='yes'><f name='Heart' id='3' fullPath='/g/E/H' showExpanded='yes'><f name='ECG' id='4' fullPath='/g/E/H/ECG'/></f></f></g>"
+				? "<g><f name='Lessons' id='1' fullPath='/g/L' initial='Yes' bold='YES'/>"
+					+ "<f name='Examples' id='2' fullPath='/g/E' showExpanded='yes' bold='no'><f name='Heart' id='3' fullPath='/g/E/H' showExpanded='YES'><f name='ECG' id='4' fullPath='/g/E/H/ECG'/></f></f>"
+					+ "<f name='Topics' showExpanded='yes'><f name='Lungs' id='6' fullPath='/g/T/L'/></f><f name='Extras' showExpanded='yes'><f name='Misc' id='7' fullPath='/g/X/M'/></f></g>"
 				: "<g><f name='Mine' id='5' fullPath='/g/M' initial='yes'/></g>";
 		}
+		public string Extra = "";
 		public string GetFolderPath(int folderId) { return "/folder" + folderId; }
 		public string GetFolderDescription(int folderId) { return "About " + folderId; }
 		public string GetFolderBanner(int folderId) { return ""; }
@@ -64,7 +68,7 @@ namespace Tests
 		{
 			return folderId == 2
 				? "<items><item name='beta' path='/g/E/beta.capture' description='B'/><item name='Heart' path='/g/E/H' folderId='3'/><item name='Alpha' path='/g/E/Alpha.chm'/></items>"
-				: "<items><item name='only" + folderId + "' path='/g/x" + folderId + ".capture'/></items>";
+				: "<items><item name='only" + folderId + "' path='/g/x" + folderId + ".capture'/>" + Extra + "</items>";
 		}
 		public void OpenItem(string path, bool clone) { Calls.Add((clone ? "clone " : "open ") + path); }
 		public void OpenPlaybackItem(string path) { Calls.Add("playback " + path); }

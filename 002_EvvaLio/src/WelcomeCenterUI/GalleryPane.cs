@@ -320,16 +320,23 @@ namespace WelcomeCenterUI
         {
             SetupBackgroundImages();
             SetupUACShieldControl();
+            RefreshAll();
             mRefreshTimer.Enabled = true;
         }
 
         /// <summary>
-        /// The gallery is filled once the pane is up, so that the window shows without waiting.
+        /// Lists the shown folder's items again, so that items the host added or removed show;
+        /// the selected row stays selected.
         /// </summary>
         private void OnRefreshTimer_Tick(object sender, EventArgs e)
         {
-            mRefreshTimer.Enabled = false;
-            RefreshAll();
+            TreeNode node = mFolderTree.SelectedNode;
+            if (node == null || Int32.Parse(node.Name) < 0)
+                return;
+            int selected = ((ListBox)mItemList).SelectedIndex;
+            SetupItemsList(Int32.Parse(node.Name));
+            if (selected < mItemList.Items.Count)
+                ((ListBox)mItemList).SelectedIndex = selected;
         }
 
         /// <summary>
