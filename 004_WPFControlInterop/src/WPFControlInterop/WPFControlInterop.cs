@@ -12,7 +12,7 @@ namespace WPFControlInterop
     /// spreadsheet observer class.  It is used to hold the targets of the methods
     /// made available via the "ToPtr" member functions.
     /// </summary>
-    public partial class EngineHolder : IDisposable
+    public partial class EngineHolder : IDisposable, ISSObserver
     {
         /// <summary>
         /// Raw native pointers; this holder only exposes them and never frees them here.
@@ -24,6 +24,42 @@ namespace WPFControlInterop
         /// Managed sink for engine events; it may be null until a host assigns it.
         /// </summary>
         ISSObserver mSinkObserver;
+
+        /// <summary>
+        /// Registers an observer block with the engine; its events come to OnSSEvent.
+        /// </summary>
+        public unsafe EngineHolder(SpreadsheetInterface.ISpreadsheetEngine* engine)
+        {
+            mEngine = engine;
+            mObserver = (SSObserver*)Marshal.AllocHGlobal(sizeof(SSObserver));
+            mObserver->Sink = GCHandle.ToIntPtr(GCHandle.Alloc(this)).ToInt32();
+            mEngine->AddObserver(mObserver);
+        }
+
+        /// <summary>
+        /// Hands an engine event on to the sink, when there is one.
+        /// </summary>
+        public void OnSSEvent(Int32 eventId, Int32 flags, Int32 startRow, Int32 endRow)
+        {
+            if (mSinkObserver != null)
+            {
+                mSinkObserver.OnSSEvent(eventId, flags, startRow, endRow);
+            }
+        }
+
+        /// <summary>
+        /// Takes the observer off the engine and frees it; later calls do nothing.
+        /// </summary>
+        public unsafe void OnViewClose()
+        {
+            if (mObserver != null)
+            {
+                mEngine->RemoveObserver(mObserver);
+                GCHandle.FromIntPtr(new IntPtr(mObserver->Sink)).Free();
+                Marshal.FreeHGlobal(new IntPtr(mObserver));
+                mObserver = null;
+            }
+        }
 
         unsafe public SpreadsheetInterface.ISpreadsheetEngine* Engine
         {
@@ -85,6 +121,24 @@ namespace WPFControlInterop
         {
             mHostBase = host;
         }
+
+        public unsafe void OnCallSetCellValue(string val, int row, int col)
+        {
+            if (IsValid())
+                mHostBase->OnCallSetCellValue(val, row, col);
+        }
+
+        public unsafe void OnResizeSelection(int sheet, int startRow, int endRow, int startCol, int endCol)
+        {
+            if (IsValid())
+                mHostBase->OnResizeSelection(sheet, startRow, endRow, startCol, endCol);
+        }
+
+        public unsafe void OnDeleteCellSelectionData()
+        {
+            if (IsValid())
+                mHostBase->OnDeleteCellSelectionData();
+        }
     }
 
     /// <summary>
@@ -96,7 +150,177 @@ namespace WPFControlInterop
     {
         unsafe IDataPadControlCallback* mHost;
 
+        /// <summary>
+        /// The DataPad block starts with the grid block, so it serves as the base's host too.
+        /// </summary>
+        public unsafe DataPadControlInterop(IDataPadControlCallback* host)
+            : base((IADIGridControlCallback*)host)
+        {
+            mHost = host;
+        }
+
         #region Public Methods
+        // Each member reaches the host only while IsValid() says the view is still open; after
+        // OnViewClose the queries answer their type's default.
+
+        override public unsafe uint GetLCID()
+        {
+            return IsValid() ? mHost->GetLCID() : 0;
+        }
+
+        public unsafe int GetCurrentWorksheet()
+        {
+            return IsValid() ? mHost->GetCurrentWorksheet() : 0;
+        }
+
+        public unsafe int GetNumberOfColumns()
+        {
+            return IsValid() ? mHost->GetNumberOfColumns() : 0;
+        }
+
+        public unsafe void OnColumnResized(int col, double size)
+        {
+            if (IsValid())
+                mHost->OnColumnResized(col, size);
+        }
+
+        public unsafe void OnRowInformationSelected(int row)
+        {
+            if (IsValid())
+                mHost->OnRowInformationSelected(row);
+        }
+
+        public unsafe string GetDefaultPrintDescription()
+        {
+            return IsValid() ? mHost->GetDefaultPrintDescription() : null;
+        }
+
+        public unsafe string GetFunctionListXML()
+        {
+            return IsValid() ? mHost->GetFunctionListXML() : null;
+        }
+
+        public unsafe string GetWorksheetListXML()
+        {
+            return IsValid() ? mHost->GetWorksheetListXML() : null;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetAutoAddTitles()
+        {
+            return IsValid() && mHost->GetAutoAddTitles();
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsColumnCalcOn(int sheet, int row, int col)
+        {
+            return IsValid() && mHost->IsColumnCalcOn(sheet, row, col);
+        }
+
+        public unsafe void SetColumnCalcOff(int col)
+        {
+            if (IsValid())
+                mHost->SetColumnCalcOff(col);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool CanUserEditCell(int sheet, int row, int col)
+        {
+            return IsValid() && mHost->CanUserEditCell(sheet, row, col);
+        }
+
+        public unsafe int CallMessageBox(string title, string text, MessageBoxFlags flags, int helpContext)
+        {
+            return IsValid() ? mHost->CallMessageBox(title, text, flags, helpContext) : 0;
+        }
+
+        public unsafe void OnExecuteCommand(DataPadCommands command, int param)
+        {
+            if (IsValid())
+                mHost->OnExecuteCommand(command, param);
+        }
+
+        public unsafe void OnShowSupportDialog(SupportDialogs dialog, int col, int middle, int top)
+        {
+            if (IsValid())
+                mHost->OnShowSupportDialog(dialog, col, middle, top);
+        }
+
+        public unsafe void OnMoveDragMiniwindow(int col, int middle, int top)
+        {
+            if (IsValid())
+                mHost->OnMoveDragMiniwindow(col, middle, top);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsDataRowWithSelection(int row)
+        {
+            return IsValid() && mHost->IsDataRowWithSelection(row);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool LabChartHasSelection()
+        {
+            return IsValid() && mHost->LabChartHasSelection();
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool SelectionContainsLCSelInfo()
+        {
+            return IsValid() && mHost->SelectionContainsLCSelInfo();
+        }
+
+        public unsafe void OnWorksheetTabClick(WorksheetTabs tab, int index)
+        {
+            if (IsValid())
+                mHost->OnWorksheetTabClick(tab, index);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetIsEditMode()
+        {
+            return IsValid() && mHost->GetIsEditMode();
+        }
+
+        public unsafe void OnEditModeBtnClick([MarshalAs(UnmanagedType.U1)] bool editMode)
+        {
+            if (IsValid())
+                mHost->OnEditModeBtnClick(editMode);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool GetShowFormulae()
+        {
+            return IsValid() && mHost->GetShowFormulae();
+        }
+
+        public unsafe void OnShowFormulaeBtnClick([MarshalAs(UnmanagedType.U1)] bool show)
+        {
+            if (IsValid())
+                mHost->OnShowFormulaeBtnClick(show);
+        }
+
+        public unsafe string GetAnyErrorText()
+        {
+            return IsValid() ? mHost->GetAnyErrorText() : null;
+        }
+
+        public unsafe string GetSelectionSummary()
+        {
+            return IsValid() ? mHost->GetSelectionSummary() : null;
+        }
+
+        public unsafe string GetColumnHeaderText(int col, string shorterThan)
+        {
+            return IsValid() ? mHost->GetColumnHeaderText(col, shorterThan) : null;
+        }
+
+        public unsafe void ClearAnyErrors()
+        {
+            if (IsValid())
+                mHost->ClearAnyErrors();
+        }
+
         public unsafe void OnViewClose()
         {
             // Clearing the host pointer is what makes IsValid report false afterwards, so callers
@@ -153,6 +377,20 @@ namespace WPFControlInterop
     {
         unsafe IWPFTableViewCallback* mHost;
 
+        /// <summary>
+        /// The table view block starts with the grid block, so it serves as the base's host too.
+        /// </summary>
+        public unsafe WPFTableViewInterop(IWPFTableViewCallback* host)
+            : base((IADIGridControlCallback*)host)
+        {
+            mHost = host;
+        }
+
+        override public unsafe uint GetLCID()
+        {
+            return IsValid() ? mHost->GetLCID() : 0;
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         override public unsafe bool IsValid()
         {
@@ -197,6 +435,9 @@ namespace WPFControlInterop
         kMB_APPLMODAL           = 0x00000000,
         kMB_SYSTEMMODAL         = 0x00001000,
         kMB_TASKMODAL           = 0x00002000,
+        kStyleYesNo             = kMB_YESNO,
+        kStyleInfo              = kMB_ICONINFORMATION,
+        kIDYes                  = (uint)MessageBoxReturnCodes.kMB_IDYES,
     };
     #endregion
 
@@ -224,6 +465,10 @@ namespace WPFControlInterop
         kWorkSheetTabUser = 0,
         kWorkSheetTabDataPad = 1,
         kWorkSheetTabAddNew = 2,
+        kFirstSpreadsheet = kWorkSheetTabUser,
+        kNoPadSheetTab = kWorkSheetTabUser,
+        kMultiDataPadSheet = kWorkSheetTabDataPad,
+        kSheetInsertTab = kWorkSheetTabAddNew,
     };
     #endregion
 
@@ -242,7 +487,17 @@ namespace WPFControlInterop
         CellFormatFraction = 7,
         CellFormatScientific = 8,
         CellFormatText = 9,
-        CellFormatDialog = 10
+        CellFormatDialog = 10,
+        kCellFormatIDS_CELLFRMTGENRL = CellFormatGeneral,
+        kCellFormatIDS_CELLFRMTNMBR = CellFormatNumber,
+        kCellFormatIDS_CELLFRMTSHRTDT = CellFormatShortDate,
+        kCellFormatIDS_CELLFRMTLONGDT = CellFormatLongDate,
+        kCellFormatIDS_CELLFRMTTIME = CellFormatTime,
+        kCellFormatIDS_CELLFRMTPRCNT = CellFormatPercentage,
+        kCellFormatIDS_CELLFRMTFRAC = CellFormatFraction,
+        kCellFormatIDS_CELLFRMTSCI = CellFormatScientific,
+        kCellFormatIDS_CELLFRMTTEXT = CellFormatText,
+        kCellFormatIDS_CELLFRMT_DIALOG = CellFormatDialog
     };
     #endregion
 
@@ -253,7 +508,10 @@ namespace WPFControlInterop
         UndoCmdId = 0,
         CopyCmdId = 1,
         CutCmdId = 2,
-        PasteCmdId = 3
+        PasteCmdId = 3,
+        ID_EDIT_COPY = CopyCmdId,
+        ID_EDIT_CUT = CutCmdId,
+        ID_EDIT_PASTE = PasteCmdId
     };
     #endregion
 
@@ -330,6 +588,26 @@ namespace WPFControlInterop
         kAddTitles = 21,
         kAddBlankRow = 22,
         kDeleteOrClear = 23,
+        kCommandShowHelp = kHelp,
+        kCommandRecalcAll = kRecalcAll,
+        kCommandRecalcByRow = kRecalcSelection,
+        kCommandSetAutoAddTitleCheck = kAutoAddTitleChkd,
+        kCommandClearAutoAddTitleCheck = kAutoAddTitleUnchkd,
+        kCommandInsertSheet = kSheetInsert,
+        kCommandDeleteSheet = kSheetDelete,
+        kCommandRenameSheet = kSheetRename,
+        kCommandMoveSheet = kSheetMoveOrCopy,
+        kCommandCut = kCut,
+        kCommandCopy = kCopy,
+        kCommandPaste = kPaste,
+        kCommandInsertRow = kInsertRow,
+        kCommandDeleteRecord = kDelete,
+        kCommandQuickDelete = kDeleteOrClear,
+        kCommandFormatCellsCategory = kFormatCells,
+        kCommandReselectData = kReselectData,
+        kCommandReplaceRow = kReplaceRow,
+        kCommandAddTitles = kAddTitles,
+        kCommandAddBlankRow = kAddBlankRow,
     };
     #endregion
 
@@ -338,7 +616,10 @@ namespace WPFControlInterop
     {
         kSupportDlgColumnSetup = 0,
         kSupportDlgMiniWindow = 1,
-        kSupportDlgRenameColumn = 2
+        kSupportDlgRenameColumn = 2,
+        kColumnSetupDlg = kSupportDlgColumnSetup,
+        kMiniwindow = kSupportDlgMiniWindow,
+        kRenameColumnHeaderDlg = kSupportDlgRenameColumn
     };
     #endregion
 
