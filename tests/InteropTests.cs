@@ -6,12 +6,11 @@ using Xunit;
 
 namespace Tests
 {
-	// The host's side of a DataPad, a table view and the spreadsheet engine, recording what
-	// reaches it and answering from its own state.
-	internal unsafe class TestViewHost : IDataPadHost, IWPFTableViewHost, ISpreadsheetEngineHost, ISSObserver
+	// The host's side of a DataPad and a table view, recording what reaches it and answering
+	// from its own state.
+	internal unsafe class TestViewHost : IDataPadHost, IWPFTableViewHost, ISSObserver
 	{
 		public List<string> Calls = new List<string>();
-		public List<IntPtr> Observers = new List<IntPtr>();
 
 		private bool Log(string call) { Calls.Add(call); return true; }
 
@@ -47,8 +46,6 @@ namespace Tests
 		public string GetColumnHeaderText(int col, string shorterThan) { return "col" + col + shorterThan; }
 		public void ClearAnyErrors() { Log("clear errors"); }
 
-		public void AddObserver(SSObserver* observer) { Observers.Add(new IntPtr(observer)); }
-		public void RemoveObserver(SSObserver* observer) { Observers.Remove(new IntPtr(observer)); }
 		public void OnSSEvent(int eventId, int flags, int startRow, int endRow) { Log("event " + eventId + " " + flags + " " + startRow + "-" + endRow); }
 	}
 
@@ -136,14 +133,14 @@ namespace Tests
 		[Fact]
 		public void EngineHolderHandsEventsToItsSinkAndDisposingClosesTheView()
 		{
-			EngineHolder holder = new EngineHolder((ISpreadsheetEngine*)Ui.Callback(mHost));
-			SSObserver* observer = (SSObserver*)mHost.Observers[0];
-			observer->OnSSEvent(1, 0, 2, 3);
+			Engine.SpreadsheetEngine engine = new Engine.SpreadsheetEngine();
+			EngineHolder holder = new EngineHolder((ISpreadsheetEngine*)Ui.Callback(engine));
+			engine.SetCell(0, 2, 1, "x");
 			holder.SinkObserver = mHost;
-			observer->OnSSEvent(5, 1, 6, 7);
-			Assert.Equal(new[] { "event 5 1 6-7" }, mHost.Calls);
+			engine.SetCell(1, 6, 0, "y");
+			Assert.Equal(new[] { "event 1 0 6-6" }, mHost.Calls);
 			holder.Dispose();
-			Assert.Empty(mHost.Observers);
+			Assert.Equal(0, engine.ObserverCount);
 		}
 	}
 }

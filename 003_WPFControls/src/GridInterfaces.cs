@@ -715,6 +715,9 @@ namespace WPFControls
         kCursorHeaderDownArrow,
         kCursorHeaderCross,
         kCursorHeaderHand,
+        kCursorNone = kCursorHeaderDefault,
+        BeginGridSelect = kCursorHeaderDownArrow,
+        ClickableHeader = kCursorHeaderHand,
     };
 
     public enum MouseActionType
@@ -735,7 +738,8 @@ namespace WPFControls
         /// Set whenever the pointer passes over a selection handle, even when no drag is in
         /// progress.
         /// </summary>
-        kMouseOverSelectionAdorner
+        kMouseOverSelectionAdorner,
+        kMouseOverNone
     }
 
     public enum MoveDir

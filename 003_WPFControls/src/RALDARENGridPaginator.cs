@@ -4,10 +4,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using MUI_BLL;
-using RALDARENWindowsControls;
 using System.Security.Principal;
-using RALDARENCommonAppsAccess;
 
 namespace WPFControls
 {

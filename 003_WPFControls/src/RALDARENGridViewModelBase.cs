@@ -789,14 +789,19 @@ namespace WPFControls
 			return new RALDARENGridFormulaSelectionViewModel();
 		}
 
+		/// <summary>
+		/// The constants are in inches; the pixel maps take pixels, at 96 per inch.
+		/// </summary>
+		private const double kPixelsPerInch = 96.0;
+
 		public virtual double DefaultCellHeight
 		{
-			get { return WPFControlsIConstants.kDPDefaultRowHeight; }
+			get { return WPFControlsIConstants.kDPDefaultRowHeight * kPixelsPerInch; }
 		}		
 
 		public virtual double DefaultCellWidth
 		{
-			get { return WPFControlsIConstants.kDPDefaultColumnWidth; }
+			get { return WPFControlsIConstants.kDPDefaultColumnWidth * kPixelsPerInch; }
 		}
 
 		protected IADIGridDataPixMap mRowPixMap;
@@ -850,6 +855,25 @@ namespace WPFControls
 		public virtual double ScrollableDataHeight
 		{
 			get { return RowPixMap == null ? 0 : kBottomCellPadding + RowPixMap.GetSizeOfFirstNCells(NumberOfRows - FixedRowCount); }
+		}
+
+		/// <summary>
+		/// A plain grid has no fixed rows or columns and no host interop; grids that have them
+		/// override these.
+		/// </summary>
+		public virtual int FixedRowCount
+		{
+			get { return 0; }
+		}
+
+		public virtual int FixedColumnCount
+		{
+			get { return 0; }
+		}
+
+		public virtual IADIGridControlInterop Interop
+		{
+			get { return null; }
 		}
 
 		public int FirstUnfixedRow

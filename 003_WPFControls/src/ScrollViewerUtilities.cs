@@ -5,7 +5,6 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 
-using RALDARENWindowsControls;
 
 namespace WPFControls
 {

@@ -1,4 +1,3 @@
-using WPFControlsInterface;
 
 
 namespace WPFControls

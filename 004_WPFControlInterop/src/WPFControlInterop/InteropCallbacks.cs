@@ -152,12 +152,18 @@ public struct SSObserver
 namespace SpreadsheetInterface
 {
     /// <summary>
-    /// What the host's spreadsheet engine does for a view.
+    /// What the host's spreadsheet engine does for a view: its observers, and each sheet's
+    /// cells (rows and columns from 0).
     /// </summary>
     public unsafe interface ISpreadsheetEngineHost
     {
         void AddObserver(SSObserver* observer);
         void RemoveObserver(SSObserver* observer);
+        int GetNumberOfUsedRows(int sheet);
+        int GetNumberOfUsedColumns(int sheet);
+        string GetCellText(int sheet, int row, int col, bool formatted);
+        string GetCellFormula(int sheet, int row, int col);
+        bool IsValidFormula(int sheet, string text);
     }
 
     /// <summary>
@@ -175,5 +181,10 @@ namespace SpreadsheetInterface
 
         public void AddObserver(SSObserver* observer) { Target.AddObserver(observer); }
         public void RemoveObserver(SSObserver* observer) { Target.RemoveObserver(observer); }
+        public int GetNumberOfUsedRows(int sheet) { return Target.GetNumberOfUsedRows(sheet); }
+        public int GetNumberOfUsedColumns(int sheet) { return Target.GetNumberOfUsedColumns(sheet); }
+        public string GetCellText(int sheet, int row, int col, bool formatted) { return Target.GetCellText(sheet, row, col, formatted); }
+        public string GetCellFormula(int sheet, int row, int col) { return Target.GetCellFormula(sheet, row, col); }
+        public bool IsValidFormula(int sheet, string text) { return Target.IsValidFormula(sheet, text); }
     }
 }
