@@ -837,7 +837,7 @@ namespace WPFControls
             set
             {
                 mDataPadToolbarAddBtnContextMenuItems = value;
-                OnPropertyChanged("DPToolbarAddBtnContextMenuItems");
+                OnPropertyChanged("DataPadToolbarAddBtnContextMenuItems");
             }
         }
 
@@ -858,7 +858,7 @@ namespace WPFControls
             set
             {
                 mDataPadToolbarUpdateBtnContextMenuItems = value;
-                OnPropertyChanged("DPToolbarUpdatedBtnContextMenuItems");
+                OnPropertyChanged("DataPadToolbarUpdateBtnContextMenuItems");
             }
         }
 
@@ -886,7 +886,7 @@ namespace WPFControls
             set
             {
                 mDataPadToolbarCellFormatBtnContextMenuItems = value;
-                OnPropertyChanged("DPToolbarCellFormatCellsBtnContextMenuItems");
+                OnPropertyChanged("DataPadToolbarFormatCellsBtnContextMenuItems");
             }
         }
 
@@ -1221,7 +1221,7 @@ namespace WPFControls
                 if (warnIfCannot == false)
                     return false;
 
-                string msgStr = MsgBoxRemoveColumnCalc;
+                string msgStr = String.Format(MsgBoxRemoveColumnCalc, GetColumnHeaderText(CurrentGrid.CellSelection.FocusCol, ""));
                 int iRes = mHost.CallMessageBox(MsgBoxDataPadTitle,
                                                  msgStr,
                                                  MessageBoxFlags.kStyleYesNo | MessageBoxFlags.kStyleInfo,
@@ -1897,9 +1897,9 @@ namespace WPFControls
         #region Implementation of Functions Menu
 
         /// <summary>
-        /// Builds the function menu once from the host's XML. Nodes missing name, id or categoryId
+        /// Builds the function menu once from the host's XML. Nodes missing name, id or categoryid
         /// are skipped. Only the name is used in the menu item, as both the header and the command
-        /// parameter passed to InsertFunctionString. A non-numeric id or categoryId makes
+        /// parameter passed to InsertFunctionString. A non-numeric id or categoryid makes
         /// Convert.ToInt32 throw.
         /// </summary>
         private void PopulateFunctionComboBox()
@@ -1948,7 +1948,7 @@ namespace WPFControls
                     else
                         continue; //should never happen
 
-                    attrib = childNode.Attributes["categoryId"];
+                    attrib = childNode.Attributes["categoryid"];
                     if (attrib != null)
                         iCategoryId = Convert.ToInt32(attrib.Value);
                     else

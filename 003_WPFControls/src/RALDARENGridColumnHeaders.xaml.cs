@@ -102,10 +102,10 @@ namespace WPFControls
 		}
 		public void RefreshColumnWidth(int colIdx)
 		{
-			if (colIdx >= VM.Columns.Count) return;
 			// Buttons are indexed relative to the first visible column; columns scrolled off to
 			// the left clamp to the first button.
 			int buttonColIdx = colIdx - VM.FirstVisibleColumn;
+			if (buttonColIdx >= VM.Columns.Count) return;
 			VM.Columns[buttonColIdx < 0 ? 0 : buttonColIdx].RefreshText();
 			VM.RefreshPositions();
 			VM.RefreshWidths();
