@@ -757,7 +757,8 @@ namespace WPFControls
 	}
 
 	/// <summary>
-	/// A null or empty string gives no image; otherwise the string is treated as a relative URI.
+	/// A null or empty string gives no image; otherwise the string is a path to an image resource
+	/// of this assembly.
 	/// </summary>
 	public sealed class StringToImageConverter : System.Windows.Data.IValueConverter
 	{
@@ -767,7 +768,7 @@ namespace WPFControls
 		{
 			string s = (string)value;
 			if ( s != null && s.Length > 0 )
-				return new System.Windows.Media.Imaging.BitmapImage ( new Uri ( s, UriKind.Relative ) );
+				return new System.Windows.Media.Imaging.BitmapImage ( new Uri ( "pack://application:,,,/WPFControls;component/" + s, UriKind.Absolute ) );
 			else
 				return null;
 		}
