@@ -30,6 +30,7 @@ namespace WPFControls
 
         static RALDARENGridColumnHeader()
         {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RALDARENGridColumnHeader), new FrameworkPropertyMetadata(typeof(RALDARENGridColumnHeader)));
         }
 
         public RALDARENGridColumnHeader()

@@ -4,7 +4,7 @@ namespace WPFControls
 {
 	public class RALDARENGridFormulaSelection : System.Windows.Controls.Control
 	{
-		public RALDARENGridFormulaSelection() {}
+		public RALDARENGridFormulaSelection() { DefaultStyleKey = typeof(RALDARENGridFormulaSelection); }
 	}
 
 	// How we use FormulaSelection instance and when, in WPF_RALDARENGridViewModel.cs:
