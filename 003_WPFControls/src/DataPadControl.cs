@@ -968,6 +968,7 @@ namespace WPFControls
         public void ExecutedCtrlACmd(object sender,
                                    ExecutedRoutedEventArgs e)
         {
+            SelectAll();
         }
 
         public void CanExecuteCtrlACmd(object sender,
