@@ -299,6 +299,7 @@ namespace WPFControls
             // Raising EditCellText makes the formula bar re-read the text of the newly selected
             // cell.
             VM.OnPropertyChanged("EditCellText");   // used by caption title of a Pin
+            VM.OnPropertyChanged("ActiveCellReference");
         }
 
         private void xmDataGrid_CellDoubleClickedEvent(object sender, CellEventArgs ce)
