@@ -17,7 +17,7 @@ namespace Tests
 		public void OnCallSetCellValue(string val, int row, int col) { Log("set " + val + " " + row + "," + col); }
 		public void OnResizeSelection(int sheet, int startRow, int endRow, int startCol, int endCol) { Log("resize " + sheet + ":" + startRow + "-" + endRow + "," + startCol + "-" + endCol); }
 		public void OnDeleteCellSelectionData() { Log("delete"); }
-		public uint GetLCID() { return 1031; }
+		public uint GetLCID() { return 1033; }
 		public int GetCurrentWorksheet() { return 2; }
 		public int GetNumberOfColumns() { return 12; }
 		public void OnColumnResized(int col, double size) { Log("column " + col + " " + size); }
@@ -63,7 +63,7 @@ namespace Tests
 		public void QueriesReturnTheHostsAnswers()
 		{
 			Assert.True(mDataPad.IsValid());
-			Assert.Equal(1031u, ((IADIGridControlInterop)mDataPad).GetLCID());
+			Assert.Equal(1033u, ((IADIGridControlInterop)mDataPad).GetLCID());
 			Assert.Equal(2, mDataPad.GetCurrentWorksheet());
 			Assert.Equal(12, mDataPad.GetNumberOfColumns());
 			Assert.Equal(new[] { "print", "<functions/>", "<sheets/>", "error", "sum", "col3<" },
@@ -72,7 +72,7 @@ namespace Tests
 				new[] { mDataPad.GetAutoAddTitles(), mDataPad.IsColumnCalcOn(0, 1, 3), mDataPad.IsColumnCalcOn(0, 1, 2), mDataPad.CanUserEditCell(0, 0, 1), mDataPad.CanUserEditCell(0, 1, 1),
 					mDataPad.IsDataRowWithSelection(4), mDataPad.SelectionContainsLCSelInfo(), mDataPad.GetIsEditMode(), mDataPad.GetShowFormulae() });
 			Assert.True(mDataPad.LabChartHasSelection());
-			Assert.Equal(1031u, new WPFTableViewInterop((IWPFTableViewCallback*)Ui.Callback(mHost)).GetLCID());
+			Assert.Equal(1033u, new WPFTableViewInterop((IWPFTableViewCallback*)Ui.Callback(mHost)).GetLCID());
 		}
 
 		[Fact]
