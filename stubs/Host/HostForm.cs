@@ -2,6 +2,7 @@
 // native code makes into a part. A command-line argument naming a start opens it directly.
 extern alias DigiOutPart;
 extern alias WelcomePart;
+extern alias DataPadPart;
 using System;
 using System.Drawing;
 using System.IO;
@@ -46,6 +47,7 @@ namespace Host
 			AddStart("Welcome window", "welcome", OpenWelcome);
 			AddStart("Digital output select", "select", OpenSelect);
 			AddStart("Digital output setup", "setup", OpenSetup);
+			AddStart("DataPad", "datapad", OpenDataPad);
 			Load += delegate { if (mStart != null) BeginInvoke(new MethodInvoker(delegate { Run(mStart); })); };
 		}
 
@@ -101,6 +103,31 @@ namespace Host
 		{
 			bool ok = DigiOutPart::Module1.RunSetup(Handle.ToInt32(), mDigiOutCallback);
 			Console.WriteLine("setup closed with " + (ok ? "OK" : "Cancel"));
+		}
+
+		// The DataPad over the engine stand-in, hosted in this window; WPF does not run under mono,
+		// and there the start says so and the host goes on.
+		private void OpenDataPad()
+		{
+			Engine.SpreadsheetEngine engine = new Engine.SpreadsheetEngine();
+			try
+			{
+				DataPadPart::Module1.CreateDataPad(Handle.ToInt32(),
+					(IDataPadControlCallback*)Callback(new DataPadHost(engine)),
+					(SpreadsheetInterface.ISpreadsheetEngine*)Callback(engine));
+			}
+			catch (System.IO.FileNotFoundException e)
+			{
+				Console.WriteLine("the DataPad needs WPF, which does not run here (" + e.FileName + ")");
+			}
+		}
+
+		// A native callback block holding a GCHandle to the host object.
+		private static IntPtr Callback(object host)
+		{
+			IntPtr block = Marshal.AllocHGlobal(IntPtr.Size);
+			Marshal.WriteInt32(block, GCHandle.ToIntPtr(GCHandle.Alloc(host)).ToInt32());
+			return block;
 		}
 
 		[STAThread]
