@@ -43,16 +43,21 @@ internal partial class Module1
         }
     }
 
+    // A new holder: the interop's handle, the hosting window's, then the control's at offset 8.
+    private static unsafe int* NewHolder(int parent, string name, object interop, FrameworkElement control)
+    {
+        int* holder = (int*)@new(3 * sizeof(int));
+        holder[0] = Handle(interop);
+        holder[1] = Handle(HostInWindow(parent, name, control));
+        holder[2] = Handle(control);
+        return holder;
+    }
+
     internal static unsafe DataPadControlHolder* CreateDataPad(int parent, IDataPadControlCallback* host, SpreadsheetInterface.ISpreadsheetEngine* engine)
     {
         WPFControlInterop.DataPadControlInterop interop = new WPFControlInterop.DataPadControlInterop(host);
         WPFControls.SSGridData data = new WPFControls.SSGridData(new WPFControlInterop.EngineHolder(engine));
-        WPFControls.DataPadControl control = new WPFControls.DataPadControl(ref interop, ref data);
-        DataPadControlHolder* holder = (DataPadControlHolder*)@new((uint)sizeof(DataPadControlHolder));
-        holder->Interop = Handle(interop);
-        holder->Hosting = Handle(HostInWindow(parent, "DataPad", control));
-        holder->Control = Handle(control);
-        return holder;
+        return (DataPadControlHolder*)NewHolder(parent, "DataPad", interop, new WPFControls.DataPadControl(ref interop, ref data));
     }
 
     internal static unsafe void FreeDataPadHolder(DataPadControlHolder* t)
@@ -65,12 +70,7 @@ internal partial class Module1
     {
         WPFControlInterop.WPFTableViewInterop interop = new WPFControlInterop.WPFTableViewInterop(host);
         WPFControls.SSGridData data = new WPFControls.SSGridData(new WPFControlInterop.EngineHolder(engine));
-        WPFControls.TableViewControl control = new WPFControls.TableViewControl(ref interop, ref data);
-        TableViewControlHolder* holder = (TableViewControlHolder*)@new((uint)sizeof(TableViewControlHolder));
-        holder->Interop = Handle(interop);
-        holder->Hosting = Handle(HostInWindow(parent, "TableView", control));
-        holder->Control = Handle(control);
-        return holder;
+        return (TableViewControlHolder*)NewHolder(parent, "TableView", interop, new WPFControls.TableViewControl(ref interop, ref data));
     }
 
     internal static unsafe void FreeTableViewHolder(TableViewControlHolder* t)
