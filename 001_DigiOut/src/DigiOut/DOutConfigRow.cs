@@ -68,11 +68,6 @@ namespace DigiOut
             return new Button[] { mBit0, mBit1, mBit2, mBit3, mBit4, mBit5, mBit6, mBit7 };
         }
 
-        public int Index()
-        {
-            return mIndex;
-        }
-
         public bool OnToolbar()
         {
             return mOnToolbar;
