@@ -100,7 +100,8 @@ namespace Tests
 			Assert.Equal(new[] { "open /g/E/beta.capture", "open /g/E/beta.capture", "open /g/E/Alpha.chm", "clone /g/E/Alpha.chm", "playback /g/E/Alpha.chm", "folder /g/E" }, mWindow.mHost.Calls);
 
 			Select("Heart");
-			Ui.Raise(mGallery, "mItemList_MouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, mItems.GetItemRectangle(2).Y + 5, 0));
+			Ui.Raise(mGallery, "mItemList_MouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, mItems.GetItemRectangle(2).Bottom - 5, 0));
+			Assert.Equal("Open Folder", Ui.Field<ToolStripMenuItem>(mGallery, "mOpenFileToolStripMenuItem").Text);
 			Assert.False(Ui.Field<ToolStripMenuItem>(mGallery, "mCloneDocumentSettingsToolStripMenuItem").Enabled);
 			Ui.Raise(mGallery, "mItemList_MouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
 			Assert.Same(Node("3"), mTree.SelectedNode);
@@ -108,14 +109,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SwitchingTabsLoadsThatTabsTreeAtItsInitialFolder()
+		public void SwitchingTabsLoadsThatTabsTreeAtItsInitialFolderThenAtTheFolderLeft()
 		{
 			mTree.SelectedNode = Node("6");
 			mTabs.SelectedIndex = 1;
 			Assert.Equal(new[] { "Mine" }, new[] { mTree.Nodes[0].Text });
 			Assert.Equal(new[] { "only5" }, Items());
 			mTabs.SelectedIndex = 0;
-			Assert.Same(Node("1"), mTree.SelectedNode);
+			Assert.Same(Node("6"), mTree.SelectedNode);
 		}
 
 		[Fact]
@@ -131,12 +132,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheRefreshTimerPicksUpAFolderTheHostChanged()
+		public void TheRefreshTimerPicksUpAFolderTheHostChangedAndKeepsTheSelectedItem()
 		{
-			Assert.Equal(new[] { "only1" }, Items());
+			Select("only1");
 			mWindow.mHost.Extra = "<item name='added' path='/g/added.capture'/>";
 			Ui.Raise(mGallery, "OnRefreshTimer_Tick", EventArgs.Empty);
 			Assert.Equal(new[] { "added", "only1" }, Items());
+			Assert.Equal("only1", mItems.SelectedItem);
 		}
 	}
 }

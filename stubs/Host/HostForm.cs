@@ -49,6 +49,18 @@ namespace Host
 			AddStart("Digital output setup", "setup", OpenSetup);
 			AddStart("DataPad", "datapad", OpenDataPad);
 			Load += delegate { if (mStart != null) BeginInvoke(new MethodInvoker(delegate { Run(mStart); })); };
+			LocationChanged += RepositionWelcome;
+			SizeChanged += RepositionWelcome;
+		}
+
+		// As the native application does when its window moves or changes size, the shown welcome
+		// window is placed again over this window's bounds.
+		private void RepositionWelcome(object sender, EventArgs e)
+		{
+			if (!WelcomePart::Module1.IsMainFormVisible(mWelcome.mMainForm))
+				return;
+			PosRect pos = new PosRect { Left = Left, Top = Top, Width = Width, Height = Height };
+			WelcomePart::Module1.RepositionMainForm(mWelcome.mMainForm, &pos);
 		}
 
 		private void AddStart(string text, string name, MethodInvoker start)
@@ -70,12 +82,13 @@ namespace Host
 		}
 
 		// The welcome window is made once, centred on this window, with both panes; later it is
-		// only shown again.
+		// shown again, centred on where this window is now.
 		private void OpenWelcome()
 		{
 			if (mWelcome.mMainForm != null)
 			{
 				WelcomePart::Module1.ShowMainForm(mWelcome.mMainForm, true);
+				RepositionWelcome(this, EventArgs.Empty);
 				return;
 			}
 			PosRect pos = new PosRect { Left = Left, Top = Top, Width = Width, Height = Height };

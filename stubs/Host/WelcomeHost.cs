@@ -160,6 +160,9 @@ namespace Host
 		public string GetFolderItemsXml(int folderId)
 		{
 			StringBuilder xml = new StringBuilder("<items>");
+			// A folder removed on disk while it is shown has no items.
+			if (!Directory.Exists(mFolders[folderId]))
+				return xml.Append("</items>").ToString();
 			foreach (string sub in Directory.GetDirectories(mFolders[folderId]))
 			{
 				xml.Append("<item name=\"" + SecurityElement.Escape(Path.GetFileName(sub)) + "\" path=\"" + SecurityElement.Escape(sub)

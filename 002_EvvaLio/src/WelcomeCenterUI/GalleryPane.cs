@@ -170,7 +170,11 @@ namespace WelcomeCenterUI
 
             mFolderTree.BeginUpdate();
             mFolderTree.Tag = tabId;
+            // Clearing the tree selects the nodes left as the selected one goes, which would
+            // overwrite the folder remembered for this tab.
+            int folderId = mCurrentFolderIds[tabId];
             mFolderTree.Nodes.Clear();
+            mCurrentFolderIds[tabId] = folderId;
             mItemList.ClearAllItems();
             PopulateFolderImageList();
             XmlDocument xmlDoc = new XmlDocument();
@@ -235,6 +239,9 @@ namespace WelcomeCenterUI
             mItemList.ClearAllItems();
             mItemList.AddRange(items);
             mItemList.EndUpdate();
+            // The list finds the row under a point by its ItemHeight, so it takes the rows' height.
+            if (items.Count > 0)
+                mItemList.ItemHeight = ((Size)mItemList.GetItemAt(0).Bounds).Height;
         }
 
         private void mItemList_MeasureItem(object sender, MeasureItemEventArgs e)
@@ -284,6 +291,13 @@ namespace WelcomeCenterUI
                 TreeNode[] nodes = mFolderTree.Nodes.Find(info.mFolderId.ToString(), true);
                 if (nodes.Length > 0)
                     mFolderTree.SelectedNode = nodes[0];
+                else
+                {
+                    // A folder that appeared since the tree was built: the tree is built again
+                    // and selects it as the folder shown on this tab.
+                    mCurrentFolderIds[CurrentTabId()] = info.mFolderId;
+                    LoadFolderTree(mTabControl.SelectedIndex);
+                }
             }
             else
             {
@@ -326,17 +340,20 @@ namespace WelcomeCenterUI
 
         /// <summary>
         /// Lists the shown folder's items again, so that items the host added or removed show;
-        /// the selected row stays selected.
+        /// the selected item (by its path) stays selected wherever its row moves.
         /// </summary>
         private void OnRefreshTimer_Tick(object sender, EventArgs e)
         {
             TreeNode node = mFolderTree.SelectedNode;
             if (node == null || Int32.Parse(node.Name) < 0)
                 return;
-            int selected = ((ListBox)mItemList).SelectedIndex;
+            ListBoxItemEx selected = SelectedListItem();
             SetupItemsList(Int32.Parse(node.Name));
-            if (selected < mItemList.Items.Count)
-                ((ListBox)mItemList).SelectedIndex = selected;
+            for (int i = 0; selected != null && i < mItemList.GetNumberOfItems(); ++i)
+            {
+                if (mItemList.GetItemAt(i).ToolTipText == selected.ToolTipText)
+                    ((ListBox)mItemList).SelectedIndex = i;
+            }
         }
 
         /// <summary>
@@ -897,7 +914,8 @@ namespace WelcomeCenterUI
                 treeHeadNode.SelectedImageKey = iconKey;
             }
 
-            if (attributes.mShowInitially == true)
+            // The folder marked initial is shown until a folder is selected on that tab.
+            if (attributes.mShowInitially == true && mCurrentFolderIds[tabId] < 0)
             {
                 // mCurrentFolderIds is indexed by tab id, so it must already be sized to hold
                 // every tab id before any tree for that tab is built.
