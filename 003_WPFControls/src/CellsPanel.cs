@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -24,6 +25,7 @@ namespace WPFControls
             Content = xmCells;
             Background = Brushes.White;
             ClipToBounds = true;
+            DataContextChanged += CellsPanel_DataContextChanged;
         }
 
         public CellsElement xmCells;
@@ -40,6 +42,33 @@ namespace WPFControls
 
         public void OnDataScrolled()
         {
+            xmCells.InvalidateVisual();
+        }
+
+        /// <summary>
+        /// The panel's size follows the grid view model (the inherited DataContext): it is
+        /// measured again on each of the view model's changes, and for another sheet's.
+        /// </summary>
+        private void CellsPanel_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.OldValue is INotifyPropertyChanged)
+                ((INotifyPropertyChanged)e.OldValue).PropertyChanged -= ViewModel_PropertyChanged;
+            if (e.NewValue is INotifyPropertyChanged)
+                ((INotifyPropertyChanged)e.NewValue).PropertyChanged += ViewModel_PropertyChanged;
+            InvalidateMeasure();
+        }
+
+        private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            InvalidateMeasure();
+        }
+
+        /// <summary>
+        /// The panel draws nothing itself: invalidating it redraws its cells.
+        /// </summary>
+        protected override void OnRender(DrawingContext dc)
+        {
+            base.OnRender(dc);
             xmCells.InvalidateVisual();
         }
 

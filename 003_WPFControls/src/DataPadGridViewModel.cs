@@ -43,6 +43,27 @@ namespace WPFControls
             get { return mHost; }
         }
 
+        /// <summary>
+        /// Row mode is the DataPad's: on its sheet, when not in cell mode.
+        /// </summary>
+        public override bool RowSelect
+        {
+            get { return mParent.RowSelect; }
+        }
+
+        /// <summary>
+        /// Text starting with = is a formula, valid when the data source says so on this sheet;
+        /// other text is a value.
+        /// </summary>
+        public override bool IsEditTextValid
+        {
+            get
+            {
+                string text = EditCellText;
+                return text == null || !text.StartsWith("=") || DataSource.IsValidFormula(mSheet, text);
+            }
+        }
+
         public bool ClickableColumnHeaders
         {
             get { return !IsDataPadSheet; }
