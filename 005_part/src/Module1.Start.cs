@@ -5,21 +5,27 @@ using System.Windows.Interop;
 
 /// <summary>
 /// The starts the native application calls: each makes a view over the host's callback and
-/// spreadsheet engine, hosts it as a child window of the host's window, and hands back a holder
-/// for the forwarders; after the view's Close the host frees the holder.
+/// spreadsheet engine, hosts it as a child window filling the host window's client area, and hands
+/// back a holder for the forwarders; after the view's Close the host frees the holder.
 /// </summary>
 internal partial class Module1
 {
     private const int WS_CHILD = 0x40000000;
     private const int WS_VISIBLE = 0x10000000;
 
-    private static HwndSource HostInWindow(int parent, string name, FrameworkElement control)
+    // The client rectangle as four ints: left, top, right, bottom.
+    [DllImport("user32.dll", EntryPoint = "GetClientRect")]
+    private static extern unsafe int GetClientRect(IntPtr hWnd, int* rect);
+
+    private static unsafe HwndSource HostInWindow(int parent, string name, FrameworkElement control)
     {
         HwndSourceParameters parameters = new HwndSourceParameters(name);
         parameters.ParentWindow = new IntPtr(parent);
         parameters.WindowStyle = WS_CHILD | WS_VISIBLE;
+        int* client = stackalloc int[4];
+        GetClientRect(parameters.ParentWindow, client);
+        parameters.SetSize(client[2] - client[0], client[3] - client[1]);
         HwndSource source = new HwndSource(parameters);
-        source.SizeToContent = SizeToContent.WidthAndHeight;
         source.RootVisual = control;
         return source;
     }

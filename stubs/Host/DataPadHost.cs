@@ -1,11 +1,13 @@
 // Stands in for the native application: the DataPad side that the WPF DataPad view calls back
-// into. Cell edits go into the spreadsheet engine stand-in; every other request is printed.
+// into, and the table view's, which asks part of it. Cell edits go into the spreadsheet engine
+// stand-in; every other request is printed.
 using System;
 using WPFControlInterop;
+using WPFControls;
 
 namespace Host
 {
-	internal class DataPadHost : IDataPadHost
+	internal class DataPadHost : IDataPadHost, IWPFTableViewHost
 	{
 		private readonly Engine.SpreadsheetEngine mEngine;
 		private int mSheet;
@@ -32,7 +34,11 @@ namespace Host
 		public void OnColumnResized(int col, double size) { Console.WriteLine("column " + col + " resized to " + size); }
 		public void OnRowInformationSelected(int row) { Console.WriteLine("row " + row + " information"); }
 		public string GetDefaultPrintDescription() { return "DataPad"; }
-		public string GetFunctionListXML() { return "<functions><function name=\"SUM\" id=\"57\" categoryid=\"5\"/><function name=\"AVERAGE\" id=\"46\" categoryid=\"6\"/></functions>"; }
+		public string GetFunctionListXML()
+		{
+			return "<functions><function name=\"SUM\" id=\"" + FormulaTipId.SUM + "\" categoryid=\"" + FormulaCategoryId.MathAndTrig + "\"/>"
+				+ "<function name=\"AVERAGE\" id=\"" + FormulaTipId.AVERAGE + "\" categoryid=\"" + FormulaCategoryId.Statistical + "\"/></functions>";
+		}
 		public string GetWorksheetListXML() { return "<sheets><sheet id=\"0\"/><sheet id=\"1\" name=\"Sheet1\"/></sheets>"; }
 		public bool GetAutoAddTitles() { return mAutoAddTitles; }
 		public bool IsColumnCalcOn(int sheet, int row, int col) { return false; }

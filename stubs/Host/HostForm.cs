@@ -48,6 +48,7 @@ namespace Host
 			AddStart("Digital output select", "select", OpenSelect);
 			AddStart("Digital output setup", "setup", OpenSetup);
 			AddStart("DataPad", "datapad", OpenDataPad);
+			AddStart("TableView", "tableview", OpenTableView);
 			Load += delegate { if (mStart != null) BeginInvoke(new MethodInvoker(delegate { Run(mStart); })); };
 			LocationChanged += RepositionWelcome;
 			SizeChanged += RepositionWelcome;
@@ -118,21 +119,55 @@ namespace Host
 			Console.WriteLine("setup closed with " + (ok ? "OK" : "Cancel"));
 		}
 
-		// The DataPad over the engine stand-in, hosted in this window; WPF does not run under mono,
-		// and there the start says so and the host goes on.
-		private void OpenDataPad()
+		// A view in a window of its own that it fills, over its own engine stand-in: start makes the
+		// view, finished at the window's size, and gives back what the window's close does. WPF does
+		// not run under mono, and there the start says so and the host goes on.
+		private void OpenView(string name, Func<Form, Engine.SpreadsheetEngine, MethodInvoker> start)
 		{
-			Engine.SpreadsheetEngine engine = new Engine.SpreadsheetEngine();
+			Form window = new Form { Text = name, ClientSize = new Size(800, 500) };
 			try
 			{
-				DataPadPart::Module1.CreateDataPad(Handle.ToInt32(),
+				MethodInvoker close = start(window, new Engine.SpreadsheetEngine());
+				window.FormClosed += delegate { close(); };
+				window.Show(this);
+			}
+			catch (FileNotFoundException e)
+			{
+				window.Dispose();
+				Console.WriteLine("the " + name + " needs WPF, which does not run here (" + e.FileName + ")");
+			}
+		}
+
+		private void OpenDataPad()
+		{
+			OpenView("DataPad", delegate(Form window, Engine.SpreadsheetEngine engine)
+			{
+				DataPadControlHolder* view = DataPadPart::Module1.CreateDataPad(window.Handle.ToInt32(),
 					(IDataPadControlCallback*)Callback(new DataPadHost(engine)),
 					(SpreadsheetInterface.ISpreadsheetEngine*)Callback(engine));
-			}
-			catch (System.IO.FileNotFoundException e)
+				DataPadPart::Module1.DataPadFinishedCreating(view, window.ClientSize.Width, window.ClientSize.Height);
+				return delegate
+				{
+					DataPadPart::Module1.DataPadClose(view);
+					DataPadPart::Module1.FreeDataPadHolder(view);
+				};
+			});
+		}
+
+		private void OpenTableView()
+		{
+			OpenView("TableView", delegate(Form window, Engine.SpreadsheetEngine engine)
 			{
-				Console.WriteLine("the DataPad needs WPF, which does not run here (" + e.FileName + ")");
-			}
+				TableViewControlHolder* view = DataPadPart::Module1.CreateTableView(window.Handle.ToInt32(),
+					(IWPFTableViewCallback*)Callback(new DataPadHost(engine)),
+					(SpreadsheetInterface.ISpreadsheetEngine*)Callback(engine));
+				DataPadPart::Module1.TableViewFinishedCreating(view, window.ClientSize.Width, window.ClientSize.Height);
+				return delegate
+				{
+					DataPadPart::Module1.TableViewClose(view);
+					DataPadPart::Module1.FreeTableViewHolder(view);
+				};
+			});
 		}
 
 		// A native callback block holding a GCHandle to the host object.
