@@ -122,6 +122,16 @@ namespace WPFControls
             AddDependentViewModel((RALDARENViewModelBase)column);
         }
 
+        /// <summary>
+        /// Also forgets the column view models, so that the buttons rebound next get new ones,
+        /// each relaying this model's changes again.
+        /// </summary>
+        public override void ClearDependentViewModels()
+        {
+            base.ClearDependentViewModels();
+            mColumns.Clear();
+        }
+
         public void RefreshText()
         {
             foreach (IADIGridColumnHeaderViewModel column in mColumns)

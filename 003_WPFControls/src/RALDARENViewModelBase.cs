@@ -52,7 +52,7 @@ namespace WPFControls
             mDependentViewModels.Remove(other);
         }
 
-        public void ClearDependentViewModels()
+        public virtual void ClearDependentViewModels()
         {
             foreach (var other in mDependentViewModels)
                 PropertyChanged -= other.OnOtherViewModelPropertyChanged;

@@ -1,12 +1,14 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
+using System.Windows.Documents;
 using System.Windows.Interop;
 
 /// <summary>
 /// The starts the native application calls: each makes a view over the host's callback and
-/// spreadsheet engine, hosts it as a child window filling the host window's client area, and hands
-/// back a holder for the forwarders; after the view's Close the host frees the holder.
+/// spreadsheet engine, hosts it as a child window filling the host window's client area, under an
+/// adorner layer for the grid's selection handles, and hands back a holder for the forwarders;
+/// after the view's Close the host frees the holder.
 /// </summary>
 internal partial class Module1
 {
@@ -26,7 +28,9 @@ internal partial class Module1
         GetClientRect(parameters.ParentWindow, client);
         parameters.SetSize(client[2] - client[0], client[3] - client[1]);
         HwndSource source = new HwndSource(parameters);
-        source.RootVisual = control;
+        AdornerDecorator decorator = new AdornerDecorator();
+        decorator.Child = control;
+        source.RootVisual = decorator;
         return source;
     }
 

@@ -36,8 +36,8 @@ namespace Host
 		public string GetDefaultPrintDescription() { return "DataPad"; }
 		public string GetFunctionListXML()
 		{
-			return "<functions><function name=\"SUM\" id=\"" + FormulaTipId.SUM + "\" categoryid=\"" + FormulaCategoryId.MathAndTrig + "\"/>"
-				+ "<function name=\"AVERAGE\" id=\"" + FormulaTipId.AVERAGE + "\" categoryid=\"" + FormulaCategoryId.Statistical + "\"/></functions>";
+			return "<functions><function name=\"SUM(number1, number2)\" id=\"" + FormulaTipId.SUM + "\" categoryid=\"" + FormulaCategoryId.MathAndTrig + "\"/>"
+				+ "<function name=\"AVERAGE(number1, number2)\" id=\"" + FormulaTipId.AVERAGE + "\" categoryid=\"" + FormulaCategoryId.Statistical + "\"/></functions>";
 		}
 		public string GetWorksheetListXML() { return "<sheets><sheet id=\"0\"/><sheet id=\"1\" name=\"Sheet1\"/></sheets>"; }
 		public bool GetAutoAddTitles() { return mAutoAddTitles; }
