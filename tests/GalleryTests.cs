@@ -109,6 +109,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APageAddedWithoutAFlagCountsAsSystemAndAnItemThatFailsToAddReachesTheCaller()
+		{
+			mTabs.TabPages.Add(new TabPage("Plain") { Name = "Plain" });
+			Assert.True(((EvvaLio.WCtrTabControl)mTabs).IsSystemTab(2));
+			Assert.True(((EvvaLio.WCtrTabControl)mTabs).IsSystemTab("Plain"));
+
+			WCtrDotNetControls.ListBoxEx list = (WCtrDotNetControls.ListBoxEx)mItems;
+			System.Collections.ArrayList range = new System.Collections.ArrayList { new WCtrDotNetControls.ListBoxItemEx(null, null, "", null) };
+			Assert.ThrowsAny<ArgumentException>(() => list.AddRange(range));
+		}
+
+		[Fact]
 		public void SwitchingTabsLoadsThatTabsTreeAtItsInitialFolderThenAtTheFolderLeft()
 		{
 			mTree.SelectedNode = Node("6");

@@ -86,6 +86,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ADisabledButtonWithoutAnImageStillShowsItsCaption()
+		{
+			Button clone = Ui.Field<Button>(Pane, "mBtnClone");
+			clone.Image = null;
+			Ui.Raise(Pane, "mCloneEnablerTimer_Tick", EventArgs.Empty);
+			Assert.False(clone.Enabled);
+			using (Bitmap bitmap = new Bitmap(clone.Width, clone.Height))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(Color.White);
+				graphics.SetClip(clone.ClientRectangle);
+				typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(clone, new object[] { new PaintEventArgs(graphics, clone.ClientRectangle) });
+				bool drawn = false;
+				for (int x = 0; x < bitmap.Width; ++x)
+					for (int y = 0; y < bitmap.Height; ++y)
+						drawn |= bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb();
+				Assert.True(drawn);
+			}
+		}
+
+		[Fact]
 		public void TheItemMenuOpensClonesPlaysBackRemovesAndShowsTheFolder()
 		{
 			Menu(0, "mOpenToolStripMenuItem");

@@ -410,7 +410,7 @@ namespace EvvaLio
 	      }
 	      return bitmap;
 	    }
-	    // Throws if image is null; the caller's catch swallows that and the paint draws nothing.
+	    // Throws if image is null; the caller passes no null image.
 	    return new Bitmap(image);
     }
 
@@ -499,6 +499,7 @@ namespace EvvaLio
                       rect2.Height = rect2.Height - 1;
                       pathPressed.AddRectangle(rect2);
                       elemPainter.PaintBorder(pathPressed, wCol);
+                      pathPressed.Dispose();
                     }
                    }
                    catch (Exception)
@@ -540,6 +541,7 @@ namespace EvvaLio
                       rect2.Height = rect2.Height - 1;
                       pathTemp.AddRectangle(rect2);
                       elemPainter.PaintBorder(pathTemp, pCol);
+                      pathTemp.Dispose();
                     }
                 }
                 catch (Exception)
@@ -555,15 +557,6 @@ namespace EvvaLio
             }
             catch (Exception)
             {}
-            finally
-            {
-              // The shared paths are released here once the pressed and hot branches are done with
-              // them.
-              if (path != null)
-                ((IDisposable)path).Dispose();
-              if (roundRectPath != null)
-                ((IDisposable)roundRectPath).Dispose();
-            }
             if (hasFocus)
             {
               Size size = new Size(kFocusOffset, kFocusOffset);
@@ -581,6 +574,12 @@ namespace EvvaLio
               }
             }
         }
+        // The shared paths are released here once the pressed and hot branches are done with
+        // them, enabled or not.
+        if (path != null)
+          ((IDisposable)path).Dispose();
+        if (roundRectPath != null)
+          ((IDisposable)roundRectPath).Dispose();
     }
 
     protected virtual void PaintTextAndBitmap(PaintEventArgs e)
@@ -589,12 +588,13 @@ namespace EvvaLio
         System.Drawing.Drawing2D.GraphicsPath path = GetRectGraphicsPath(e);
     
         
+        Bitmap disabledImage = null;
         try
         {
             Image image = Image;
-            // A grayed copy is made on every paint while disabled.
-            if (!Enabled)
-                image = MakeDisabledImage(image);
+            // A grayed copy is made on every paint while disabled, and released after it.
+            if (!Enabled && image != null)
+                image = disabledImage = MakeDisabledImage(image);
             painter.PaintImage(image);
             
             Color col = kColTextEnabled;
@@ -612,6 +612,8 @@ namespace EvvaLio
         {
              if (path != null)
                 ((IDisposable)path).Dispose();
+             if (disabledImage != null)
+                disabledImage.Dispose();
         }
     }
 }     // end of class

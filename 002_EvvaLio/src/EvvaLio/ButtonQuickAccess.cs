@@ -45,11 +45,12 @@ namespace EvvaLio
 	        link = false; 
 
           Font fontToUse;
+          Bitmap disabledImage = null;
           try
 	      {
 		    Image image = this.Image;
-		    if (!this.Enabled)
-			    image = MakeDisabledImage(image);
+		    if (!this.Enabled && image != null)
+			    image = disabledImage = MakeDisabledImage(image);
 		    painter2.PaintImage(image);
 		    Color col = kColLinkTextEnabled;
 		    if (!this.Enabled)
@@ -68,6 +69,8 @@ namespace EvvaLio
 			  ((IDisposable)path).Dispose();
 		    if (underlinedFont != null)
 			  ((IDisposable)underlinedFont).Dispose();
+		    if (disabledImage != null)
+			  disabledImage.Dispose();
 	      }
       }
       #endregion

@@ -143,6 +143,7 @@ namespace EvvaLio
                 PaintTabBorder(graph, index, path);
                 PaintTabText(graph, index);
             }
+            path.Dispose();
         }
 
         /// <summary>
@@ -175,6 +176,7 @@ namespace EvvaLio
                         LinearGradientMode.Vertical);
                 }
                 graph.FillPath(fillBrush, path);
+                fillBrush.Dispose();
             }
             else
             {
@@ -193,6 +195,7 @@ namespace EvvaLio
                         LinearGradientMode.Vertical);
                 }
                 graph.FillPath(fillBrush, path);
+                fillBrush.Dispose();
             }
 
             // Highlite if the mouse cursor is hovering over the tab.
@@ -211,6 +214,7 @@ namespace EvvaLio
                     SolidBrush highliteBrush =
                         new SolidBrush(Color.FromArgb(50, white));
                     graph.FillPath(highliteBrush, path);
+                    highliteBrush.Dispose();
                 }
             }
         }
@@ -247,6 +251,8 @@ namespace EvvaLio
                 }
                 p = new Pen(borderBrush, 1.0f);
                 graph.DrawPath(p, path);
+                p.Dispose();
+                borderBrush.Dispose();
             }
             else
             {
@@ -266,6 +272,8 @@ namespace EvvaLio
                 }
                 p = new Pen(borderBrush, 1.0f);
                 graph.DrawPath(p, path);
+                p.Dispose();
+                borderBrush.Dispose();
             }
 
             // Highlite border if the mouse cursor is hovering over the tab.
@@ -280,6 +288,8 @@ namespace EvvaLio
                         new SolidBrush(Color.FromArgb(50, white));
                     p = new Pen(highliteBrush, 1.0f);
                     graph.DrawPath(p, path);
+                    p.Dispose();
+                    highliteBrush.Dispose();
                 }
             }
             // Restore smoothing since it affects text drawing.
@@ -321,6 +331,8 @@ namespace EvvaLio
 
             RectangleF textRect = textBounds;
             graph.DrawString(tabText, mTabTextFont, textBrush, textRect, sf);
+            textBrush.Dispose();
+            sf.Dispose();
         }
 
 
@@ -388,8 +400,8 @@ namespace EvvaLio
 
             newTabPage.Name = tabSettings.mKey;
             newTabPage.Text = tabSettings.mText;
-            // The Tag holds the system flag as a boxed bool; IsSystemTab casts it back, so every
-            // page must be added with a bool Tag.
+            // The Tag holds the system flag as a boxed bool; IsSystemTab reads it back, and a page
+            // added without a bool Tag counts as a system tab.
             newTabPage.Tag = tabSettings.mIsSystemTab;
             newTabPage.ToolTipText = tabSettings.mToolTip;
 
@@ -493,16 +505,16 @@ namespace EvvaLio
 
                 if (page.Name == key)
                 {
-                    // Throws if the Tag is not a bool, for example on pages not added through
-                    // AddTab.
-                    return (bool)page.Tag;
+                    // A Tag that is not a bool, for example on pages not added through AddTab,
+                    // counts as a system tab.
+                    return (page.Tag as bool?) ?? true;
                 }
             }
             return true;
         }
 
         /// <summary>
-        /// A missing page at this index counts as a system tab.
+        /// A missing page at this index, or one without a bool Tag, counts as a system tab.
         /// </summary>
         public bool IsSystemTab(int index)
         {
@@ -511,7 +523,7 @@ namespace EvvaLio
             {
                 return true;
             }
-            return (bool)tabPage.Tag;
+            return (tabPage.Tag as bool?) ?? true;
         }
 
         /// <summary>
@@ -542,6 +554,7 @@ namespace EvvaLio
             if (disposing == true)
             {
                 try {
+                    mTabTextFont.Dispose();
                 }
                 finally {
                     base.Dispose(true);

@@ -66,12 +66,18 @@ namespace WCtrDotNetControls
             lbi.ItemType = ItemType;
             // add instance to cache
             BeginUpdate();
-            // The cache and Items must stay at the same indices, because every lookup goes by
-            // index into mItemCache while the list draws from Items.
-            mItemCache.Add(lbi);
-            // add title to item list
-            Items.Add(lbi.Title);
-            EndUpdate();
+            try
+            {
+                // The cache and Items must stay at the same indices, because every lookup goes by
+                // index into mItemCache while the list draws from Items.
+                mItemCache.Add(lbi);
+                // add title to item list
+                Items.Add(lbi.Title);
+            }
+            finally
+            {
+                EndUpdate();
+            }
         }
 
 		/// <summary>
@@ -94,13 +100,12 @@ namespace WCtrDotNetControls
                         }
                     }
                 }
-                // If an item fails to add, EndUpdate is skipped and the rest of the range is
-                // dropped.
-                EndUpdate();
             }
-            catch (Exception e)
+            finally
             {
-                
+                // If an item fails to add, the rest of the range is not added and the error goes
+                // to the caller; the list is redrawn either way.
+                EndUpdate();
             }
         }
 
@@ -361,11 +366,14 @@ namespace WCtrDotNetControls
                     {
                         // no, update tooltip
                         mToolTip.Hide(this);
-                        // An item with empty tooltip text leaves whatever text the control already
-                        // had, and only the hide takes effect.
+                        // An item with empty tooltip text clears the text the previous item set.
                         if (pItem.ToolTipText != "")
                         {
                             mToolTip.SetToolTip(this, pItem.ToolTipText);
+                        }
+                        else
+                        {
+                            mToolTip.SetToolTip(this, "");
                         }
                         // update hover item
                         mCurrentHoverItem = cIndex;

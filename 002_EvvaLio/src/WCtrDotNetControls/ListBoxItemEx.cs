@@ -281,7 +281,9 @@ namespace WCtrDotNetControls
             // The path bounds are e.Bounds with the width one less. Insetting by 1 keeps the
             // 1-pixel outline inside the row. For a 200x55 row at (0,0), the bounds are
             // (0,0,199,55) and the rounded rectangle is (1,1,197,53).
-            RectangleF itemRect = this.GetGraphicsPath(e).GetBounds();
+            GraphicsPath boundsPath = this.GetGraphicsPath(e);
+            RectangleF itemRect = boundsPath.GetBounds();
+            boundsPath.Dispose();
             itemRect.Inflate(-1f, -1f);
             GraphicsPath gp = this.CreateRoundRect(itemRect, 2f);
             if ((gp != null) && (e != null))
@@ -294,6 +296,8 @@ namespace WCtrDotNetControls
                 this.DrawItemImage(e);
                 this.DrawItemText(e, themedRender);
             }
+            if (gp != null)
+                gp.Dispose();
         }
 
         protected virtual
@@ -328,13 +332,13 @@ namespace WCtrDotNetControls
             else
             {
                 // In the themed look, a visible outline appears only for a selected item with a
-                // square border. It is blue when focused and grey when not. Every other case
-                // strokes in the window colour.
+                // square border. It is the item's border colour (blue by default) when focused and
+                // grey when not. Every other case strokes in the window colour.
                 if ((this.mBorderType == BorderTypes.kSquareBorder) && (this.mSelected != false))
                 {
                     if (this.mFocussed != false)
                     {
-                        p = new Pen(kSelectedBorderColor, 1f);
+                        p = new Pen((Color)this.mBorderColor, 1f);
                     }
                     else
                     {
@@ -351,6 +355,8 @@ namespace WCtrDotNetControls
             {
                 e.Graphics.DrawPath(p, gp);
             }
+            if (p != null)
+                p.Dispose();
         }
 
         protected virtual
@@ -367,7 +373,7 @@ namespace WCtrDotNetControls
                 RectangleF rect;
 
                 rect = gp.GetBounds();
-                lgb = new LinearGradientBrush(rect, kNormalBackColor, kNormalBackColor, LinearGradientMode.Vertical);
+                lgb = new LinearGradientBrush(rect, (Color)this.mBackgroundColor, (Color)this.mBackgroundColor, LinearGradientMode.Vertical);
 
                 // This first pass fills the whole rounded path with a flat colour, since both
                 // gradient stops are the same. The second pass then covers all but a 1-pixel ring,
@@ -375,6 +381,7 @@ namespace WCtrDotNetControls
                 if (this.mSelected != false)
                 {
                     rect = gp.GetBounds();
+                    lgb.Dispose();
 
                     if (themed == false)
                         lgb = new LinearGradientBrush(rect, kNormalBackColor, kNormalBackColor, LinearGradientMode.Vertical);
@@ -400,6 +407,7 @@ namespace WCtrDotNetControls
                     // system highlight colour.
                     rect = gp.GetBounds();
                     rect.Inflate(-1f, -1f);
+                    lgb.Dispose();
                     if (themed == false)
                     {
                         lgb = new LinearGradientBrush(rect, SystemColors.Highlight, SystemColors.Highlight, LinearGradientMode.Vertical);
@@ -415,10 +423,12 @@ namespace WCtrDotNetControls
                 }
 
                 // For an unselected row, rect and lgb still hold the full path bounds and the
-                // window colour. The fill then clears the row to the plain background.
+                // item's background colour (the window colour by default). The fill then clears the
+                // row to the plain background.
                 if (lgb != null)
                 {
                     e.Graphics.FillRectangle(lgb, rect);
+                    lgb.Dispose();
                 }
             }
         }
@@ -430,7 +440,7 @@ namespace WCtrDotNetControls
         {
             SolidBrush sb;
 
-            Color titleTextColor = kTitleTextColor;
+            Color titleTextColor = (Color)this.mTextColor;
 
             if ((themed == false) && (this.mSelected != false))
             {                
@@ -531,6 +541,7 @@ namespace WCtrDotNetControls
                             {
                                 e.Graphics.DrawString(this.mTitle, titleFont, sb, (RectangleF)titleBounds);
                             }
+                            titleFont.Dispose();
                         }
                     }
 
@@ -553,6 +564,7 @@ namespace WCtrDotNetControls
 
                             if (themed != false)
                             {
+                                sb.Dispose();
                                 sb = new SolidBrush(kDescTextColor);
                             }
 
@@ -560,9 +572,13 @@ namespace WCtrDotNetControls
                             {
                                 e.Graphics.DrawString(this.mMetaData, descFont, sb, (RectangleF)textBounds, stringFormat);
                             }
+                            if (descFont != this.mTextFont)
+                                descFont.Dispose();
                         }
                     }
+                    stringFormat.Dispose();
                 }
+                sb.Dispose();
             }
         }
 

@@ -972,7 +972,9 @@ namespace WelcomeCenterUI
 
                     // determine background color: use the pixel at (0,0) on the current background
                     // (and assuming no other background on the fly.. just fill the entire background color..
-                    Color inputColor = new Bitmap(mFolderMetaBkgndNarrow).GetPixel(0, 0);
+                    Color inputColor;
+                    using (Bitmap narrowCopy = new Bitmap(mFolderMetaBkgndNarrow))
+                        inputColor = narrowCopy.GetPixel(0, 0);
                     using (SolidBrush blownApartImageBkgnd = new SolidBrush(inputColor))
                     {
                         // fill background color
