@@ -650,12 +650,16 @@ namespace WPFControls
 
             if (dlg.ShowDialog() == true)
             {
-                // Let the paginator know which page range the user selected.
+                // Let the paginator know which page range the user selected; with all pages it
+                // keeps its whole document.
                 // Note that pageFrom and pageTo need to be converted to start from page 0.
-                paginator.FirstPage = dlg.PageRange.PageFrom - 1;
-                // The dialog numbers pages from 1 and the paginator from 0. Choosing pages 2 to 3
-                // of 5 gives FirstPage 1 and LastPage 2.
-                paginator.LastPage = dlg.PageRange.PageTo - 1;
+                if (dlg.PageRangeSelection == PageRangeSelection.UserPages)
+                {
+                    paginator.FirstPage = dlg.PageRange.PageFrom - 1;
+                    // The dialog numbers pages from 1 and the paginator from 0. Choosing pages 2
+                    // to 3 of 5 gives FirstPage 1 and LastPage 2.
+                    paginator.LastPage = dlg.PageRange.PageTo - 1;
+                }
 
                 // The description is the job name passed with the document to the print queue.
                 description = VM.DataPadInterop.GetDefaultPrintDescription ();
@@ -678,27 +682,30 @@ namespace WPFControls
             RALDARENGridPaginator paginator = new RALDARENGridPaginator(this.xmDataGrid, title, dialogSize, new Thickness(60, 40, 60, 40));
 
             // Code below is to get access to a IDocumentPaginatorSource and connect to a suitable document viewer.
-            using (XpsDocument doc = new XpsDocument(System.IO.Path.GetRandomFileName(), FileAccess.ReadWrite))
+            string xpsFileName = System.IO.Path.GetRandomFileName();
+            using (XpsDocument doc = new XpsDocument(xpsFileName, FileAccess.ReadWrite))
             {
                 // The XPS file gets a random name with no directory, so it is created in the
-                // current working directory. The preview runs inside the using block because the
-                // fixed document sequence reads from this package, which is closed when the block
-                // ends.
+                // current working directory, and deleted once the preview is closed. The preview
+                // runs inside the using block because the fixed document sequence reads from this
+                // package, which is closed when the block ends.
                 XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(doc);
                 writer.Write(paginator);
 
                 try
                 {
-                    // Any failure while building or showing the preview is caught and ignored.
+                    // Any failure while building or showing the preview is told to the user
+                    // through the host's message box.
                     RALDARENPrintPreview printPrevWindow = new RALDARENPrintPreview();
                     printPrevWindow.Document = doc.GetFixedDocumentSequence();
                     printPrevWindow.ShowDialog();
                 }
-                catch (Exception )
+                catch (Exception ex)
                 {
-
+                    VM.DataPadInterop.CallMessageBox(VM.MsgBoxDataPadTitle, ex.Message, MessageBoxFlags.kMB_OK | MessageBoxFlags.kMB_ICONERROR, 0);
                 }
             }
+            File.Delete(xpsFileName);
         }
         #endregion
 

@@ -813,10 +813,6 @@ namespace WPFControls
             }
         }
 
-        /// <summary>
-        /// The setter raises a notification under a name different from the property's, so bindings
-        /// to this property are not refreshed by it.
-        /// </summary>
         public List<IADIMenuItemViewModel> DataPadToolbarAddBtnContextMenuItems
         {
             get

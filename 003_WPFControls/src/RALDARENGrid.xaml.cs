@@ -61,13 +61,17 @@ namespace WPFControls
 
 		/// <summary>
 		/// The adorner layer can only be found once the control is in the visual tree, and it can
-		/// be null when there is none.
+		/// be null when there is none. A load after an earlier one first takes the earlier
+		/// adorners away; without a view model yet, DataContextChanged adds them later.
 		/// </summary>
 		void RALDARENGrid_Loaded(object sender, RoutedEventArgs e)
 		{
+			if (mFormulaAdornerLayer != null && mCellAdornerLayer != null)
+				RemoveAdorners();
 			mCellAdornerLayer = AdornerLayer.GetAdornerLayer ( xmCellSelection );
 			mFormulaAdornerLayer = AdornerLayer.GetAdornerLayer ( xmFormulaSelection );
-			AddAdorners();
+			if (VM != null)
+				AddAdorners();
 		}
 
 		void AddAdorners()
@@ -242,11 +246,11 @@ namespace WPFControls
 		}
 
 		/// <summary>
-		/// Commits only when no formula range is being chosen and VM.Editing is not set.
+		/// Commits only when no formula range is being chosen and VM.Editing is set.
 		/// </summary>
 		void xmEdit_LostFocus(object sender, RoutedEventArgs e)
 		{
-			if (!VM.ChoosingFormulaRange && !VM.Editing)
+			if (!VM.ChoosingFormulaRange && VM.Editing)
 				VM.CommitEdit();
 		}
 
@@ -402,7 +406,8 @@ namespace WPFControls
 		{
 			// Key gestures are matched by hand in the preview pass so grid shortcuts fire before a
 			// focused child such as the edit box consumes the key. Modifiers must match exactly,
-			// and only the first executable match runs.
+			// and only the first executable match runs: once the key is handled, no routed command
+			// is tried.
 			foreach (InputBinding ib in this.InputBindings)
 			{
 				KeyGesture kg = ib.Gesture as KeyGesture;
@@ -427,6 +432,8 @@ namespace WPFControls
 			// bindings carry no gesture of their own.
 			foreach (CommandBinding cb in this.CommandBindings)
 			{
+				if (e.Handled)
+					break;
 				RoutedCommand rCmd = cb.Command as RoutedCommand;
 				if (rCmd != null)
 				{
@@ -728,9 +735,9 @@ namespace WPFControls
 
 	/// <summary>
 	/// Expects values of text, minimum width as a double, and the Control whose font measures the
-	/// text. It returns 0.0 when fewer than three values are given, the text is null, or the
-	/// minimum is not a double. Width is max(min, text + 10): min 60 with text 42.5 gives 60, text
-	/// 70 gives 80.
+	/// text. It returns 0.0 when fewer than three values are given, the text is null, the
+	/// minimum is not a double, or the third value is not a Control. Width is max(min, text + 10):
+	/// min 60 with text 42.5 gives 60, text 70 gives 80.
 	/// </summary>
 	public class TextToWidthConverter : System.Windows.Data.IMultiValueConverter
 	{
@@ -742,6 +749,7 @@ namespace WPFControls
 			if ( values.Length < 3 || text == null || values [ 1 ] == null || ! ( values [ 1 ] is double ) ) return 0.0;
 			double minWidth = (double) values [ 1 ];
 			Control control = values [ 2 ] as Control;
+			if ( control == null ) return 0.0;
 			Typeface tf = new Typeface ( control.FontFamily, control.FontStyle, control.FontWeight, control.FontStretch );
 			// Measures using the current thread culture, not the converter's culture argument.
 			FormattedText formattedText = new FormattedText ( text, System.Threading.Thread.CurrentThread.CurrentCulture, control.FlowDirection, tf, control.FontSize, control.Foreground );

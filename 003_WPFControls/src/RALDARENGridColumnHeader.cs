@@ -244,12 +244,15 @@ namespace WPFControls
                 // The left gripper's DragDelta handler is removed only while the grid recomputes
                 // widths and is added back straight after. Any DragDelta the left gripper raises
                 // during the recompute is therefore not handled here. The handler is removed from
-                // the left gripper even when the right gripper is the sender.
-                _leftGripper.DragDelta -= OnColumnHeaderResize; ;
+                // the left gripper even when the right gripper is the sender. A template without a
+                // left gripper has none to remove.
+                if (_leftGripper != null)
+                    _leftGripper.DragDelta -= OnColumnHeaderResize; ;
                 RecomputeColumnWidthsOnColumnResize(mResizeHeader, e.HorizontalChange);
 
 
-                _leftGripper.DragDelta += OnColumnHeaderResize; 
+                if (_leftGripper != null)
+                    _leftGripper.DragDelta += OnColumnHeaderResize; 
                 e.Handled = true;
             }
         }
@@ -269,11 +272,11 @@ namespace WPFControls
         private void OnColumnHeaderGripperDragCompleted(object sender, DragCompletedEventArgs e)
         {
 
-            // The drag-completed handler reports whatever column the last resize step stored. If a
-            // drag is completed before any delta arrives, that is the column from an earlier drag,
-            // or -1 before the first one.
+            // The drag-completed handler reports the column the last resize step stored, then
+            // forgets it, so a drag completed before any delta arrives reports nothing.
             if (mResizeHeader >= 0)
                 ParentGrid.OnFinishedColumnResize(mResizeHeader);
+            mResizeHeader = -1;
         }
 
         private void OnGripperDoubleClicked(object sender, MouseButtonEventArgs e)

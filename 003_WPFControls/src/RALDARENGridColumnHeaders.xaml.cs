@@ -103,10 +103,11 @@ namespace WPFControls
 		public void RefreshColumnWidth(int colIdx)
 		{
 			// Buttons are indexed relative to the first visible column; columns scrolled off to
-			// the left clamp to the first button.
+			// the left clamp to the first button. A column past the buttons has no text to
+			// refresh, but the positions and widths still are.
 			int buttonColIdx = colIdx - VM.FirstVisibleColumn;
-			if (buttonColIdx >= VM.Columns.Count) return;
-			VM.Columns[buttonColIdx < 0 ? 0 : buttonColIdx].RefreshText();
+			if (buttonColIdx < VM.Columns.Count)
+				VM.Columns[buttonColIdx < 0 ? 0 : buttonColIdx].RefreshText();
 			VM.RefreshPositions();
 			VM.RefreshWidths();
 

@@ -208,9 +208,9 @@ namespace WPFControls
             IADIGridDataSource DataSource = _documentSource.VM.DataSource;
             int wksh = _documentSource.VM.Parent.WorkSheet;
 
-            // When FirstPage is 0 this is never below endRowofData, so every page gets a full
-            // _rowsPerPage rows, including rows past the sheet's last row.
-            int numUserRows = Math.Max(DataSource.GetNumberOfRows(wksh), (pageNumber + 1) * _rowsPerPage); // Atleast one page.
+            // A sheet shorter than one page still fills the first page; later row bands stop at
+            // the sheet's last row.
+            int numUserRows = Math.Max(DataSource.GetNumberOfRows(wksh), _rowsPerPage); // Atleast one page.
 
             int rowIdx;
             int startRow = 1;
@@ -298,9 +298,8 @@ namespace WPFControls
 
             // Calculate the height available for data rows.
             _availableHeight = PageSize.Height - heightToSubtract;
-            // This width is the full page width. The side margins are not subtracted here, only
-            // the 30 below.
-            _availableWidth = PageSize.Width;
+            // This width is the page width inside the side margins, less the 30 below.
+            _availableWidth = PageSize.Width - (PageMargin.Left + PageMargin.Right);
 
             // Subtract for grid rows that are fixed
             _availableWidth -= 30;
@@ -435,8 +434,10 @@ namespace WPFControls
             TextBlock pagination = new TextBlock();
             pagination.Style = DocumentFooterTextStyle;
             pagination.Text = "Page " + pageNumber.ToString() + " of " + PageCount.ToString();
-            // footerArea has no column definitions, so both text blocks share one cell and only
-            // the right alignment keeps them apart.
+            // The two text blocks stand in two half-width columns, so long footer text cannot run
+            // under the page number.
+            footerArea.ColumnDefinitions.Add(col);
+            footerArea.ColumnDefinitions.Add(new ColumnDefinition { Width = col.Width });
             pagination.SetValue(Grid.ColumnProperty, 1);
             pagination.HorizontalAlignment = HorizontalAlignment.Right;
             footerArea.Children.Add(pagination);

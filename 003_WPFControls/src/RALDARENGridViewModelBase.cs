@@ -567,9 +567,9 @@ namespace WPFControls
 			{
 				string reference = RALDARENGridUtil.GetCellRangeAsReference(FormulaSelection.StartRow, FormulaSelection.StartColumn,
 																	   FormulaSelection.EndRow, FormulaSelection.EndColumn);
-				// When end is not greater than start (an empty or one-character span), nothing is
-				// removed and the reference is only inserted at start.
-				if (end > start)
+				// When end is before start (an empty span), nothing is removed and the reference is
+				// only inserted at start.
+				if (end >= start)
 					mEditCellText = EditCellText.Remove(start, end - start + 1);
 				EditCellText = EditCellText.Insert(start, reference);
 				EditCaretIndex = start + reference.Length;
@@ -1108,20 +1108,20 @@ namespace WPFControls
 
 		protected void EnsureValidHorizontalScrollOffset(ref double w)
 		{
-			if (w < 0)
-				w = 0;
-			// The upper bound can come out negative when the data is narrower than the pane.
-			// Checking the lower bound first therefore still lets the offset go below 0.
+			// The upper bound can come out negative when the data is narrower than the pane, so
+			// the lower bound is checked last and the offset never goes below 0.
 			if (w > ScrollableDataWidth - EffectivePaneWidth)
 				w = ScrollableDataWidth - EffectivePaneWidth;
+			if (w < 0)
+				w = 0;
 		}
 
 		protected void EnsureValidVerticalScrollOffset(ref double h)
 		{
-			if (h < 0)
-				h = 0;
 			if (h > ScrollableDataHeight - EffectivePaneHeight)
 				h = ScrollableDataHeight - EffectivePaneHeight;
+			if (h < 0)
+				h = 0;
 		}
 
 		public System.Windows.Thickness CellEditControlMargin

@@ -26,12 +26,14 @@ namespace WPFControls
             // These properties only work when attached to a ScrollViewer; on any other element the
             // cast gives null.
             ScrollViewer scroller = d as ScrollViewer;
-            scroller.ScrollToHorizontalOffset((double) e.NewValue);
+            if (e.NewValue != null)
+                scroller.ScrollToHorizontalOffset((double) e.NewValue);
 
             if (e.OldValue != null && e.NewValue == null)
             {
                 scroller.ScrollChanged -= OnTargetScrollChanged_Horizontal;
-                smRegistry.Remove(scroller);
+                if (!IsTracked(d))
+                    smRegistry.Remove(scroller);
             }
 
             // The handler is subscribed only when the value goes from null to non-null, so later
@@ -41,7 +43,7 @@ namespace WPFControls
                 scroller.ScrollChanged += OnTargetScrollChanged_Horizontal;
                 // d is the scroller itself. One registry entry per scroller is shared by all four
                 // properties.
-                smRegistry[scroller] = d;
+                smRegistry.GetValue(scroller, key => d);
             }
         }
 
@@ -50,8 +52,9 @@ namespace WPFControls
             ScrollViewer scroller = sender as ScrollViewer;
             // Writing the offset back re-enters OnHorizontalOffsetChanged with the offset already
             // reached. Old and new values are both non-null then, so no handler is added.
-            if (scroller != null && smRegistry[scroller] != null)
-                smRegistry[scroller].SetValue(HorizontalOffsetProperty, e.HorizontalOffset);
+            DependencyObject target;
+            if (scroller != null && smRegistry.TryGetValue(scroller, out target))
+                target.SetValue(HorizontalOffsetProperty, e.HorizontalOffset);
         }
 
         public static readonly DependencyProperty VerticalOffsetProperty =
@@ -63,26 +66,29 @@ namespace WPFControls
         private static void OnVerticalOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ScrollViewer scroller = d as ScrollViewer;
-            scroller.ScrollToVerticalOffset((double)e.NewValue);
+            if (e.NewValue != null)
+                scroller.ScrollToVerticalOffset((double)e.NewValue);
 
             if (e.OldValue != null && e.NewValue == null)
             {
                 scroller.ScrollChanged -= OnTargetScrollChanged_Vertical;
-                smRegistry.Remove(scroller);
+                if (!IsTracked(d))
+                    smRegistry.Remove(scroller);
             }
 
             if (e.NewValue != null && e.OldValue == null)
             {
                 scroller.ScrollChanged += OnTargetScrollChanged_Vertical;
-                smRegistry[scroller] = d;
+                smRegistry.GetValue(scroller, key => d);
             }
         }
 
         private static void OnTargetScrollChanged_Vertical(object sender, ScrollChangedEventArgs e)
         {
             ScrollViewer scroller = sender as ScrollViewer;
-            if (scroller != null && smRegistry[scroller] != null)
-                smRegistry[scroller].SetValue(VerticalOffsetProperty, e.VerticalOffset);
+            DependencyObject target;
+            if (scroller != null && smRegistry.TryGetValue(scroller, out target))
+                target.SetValue(VerticalOffsetProperty, e.VerticalOffset);
         }
 
         public static readonly DependencyProperty ActualWidthProperty =
@@ -102,21 +108,23 @@ namespace WPFControls
             if (e.OldValue != null && e.NewValue == null)
             {
                 scroller.SizeChanged -= OnTargetSizeChanged_Width;
-                smRegistry.Remove(scroller);
+                if (!IsTracked(d))
+                    smRegistry.Remove(scroller);
             }
 
             if (e.NewValue != null && e.OldValue == null)
             {
                 scroller.SizeChanged += OnTargetSizeChanged_Width;
-                smRegistry[scroller] = d;
+                smRegistry.GetValue(scroller, key => d);
             }
         }
 
         private static void OnTargetSizeChanged_Width(object sender, SizeChangedEventArgs e)
         {
             ScrollViewer scroller = sender as ScrollViewer;
-            if (scroller != null && smRegistry[scroller] != null)
-                smRegistry[scroller].SetValue(ActualWidthProperty, scroller.ActualWidth);
+            DependencyObject target;
+            if (scroller != null && smRegistry.TryGetValue(scroller, out target))
+                target.SetValue(ActualWidthProperty, scroller.ActualWidth);
         }
 
         public static readonly DependencyProperty ActualHeightProperty =
@@ -128,33 +136,45 @@ namespace WPFControls
         private static void OnActualHeightChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ScrollViewer scroller = d as ScrollViewer;
-            // When the scroller still has the old height, the change is ignored, so subscription
-            // only happens on a first value set while the old value is null or not a double.
-            if (e.OldValue is double && scroller.ActualHeight == (double) e.OldValue) return;
+            // When the scroller still has the old height, a new value is ignored, so subscription
+            // only happens on a first value set while the old value is null or not a double; a
+            // clear to null always stops the tracking.
+            if (e.NewValue != null && e.OldValue is double && scroller.ActualHeight == (double) e.OldValue) return;
 
             if (e.OldValue != null && e.NewValue == null)
             {
                 scroller.SizeChanged -= OnTargetSizeChanged;
-                smRegistry.Remove(scroller);
+                if (!IsTracked(d))
+                    smRegistry.Remove(scroller);
             }
             if (e.NewValue != null && e.OldValue == null)
             {
                 scroller.SizeChanged += OnTargetSizeChanged;
-                smRegistry[scroller] = d;
+                smRegistry.GetValue(scroller, key => d);
             }
         }
 
         private static void OnTargetSizeChanged(object sender, SizeChangedEventArgs e)
         {
             ScrollViewer scroller = sender as ScrollViewer;
-            if (scroller != null && smRegistry[scroller] != null)
-                smRegistry[scroller].SetValue(ActualHeightProperty, scroller.ActualHeight);
+            DependencyObject target;
+            if (scroller != null && smRegistry.TryGetValue(scroller, out target))
+                target.SetValue(ActualHeightProperty, scroller.ActualHeight);
         }
 
         /// <summary>
-        /// Static, so a registered scroller stays referenced from here until one of its properties
-        /// is set back to null.
+        /// True while any of the four properties is still set on d, so the shared registry entry
+        /// stays until the last one is cleared.
         /// </summary>
-        private static Dictionary<ScrollViewer, DependencyObject> smRegistry = new Dictionary<ScrollViewer, DependencyObject>();
+        private static bool IsTracked(DependencyObject d)
+        {
+            return GetHorizontalOffset(d) != null || GetVerticalOffset(d) != null || GetActualWidth(d) != null || GetActualHeight(d) != null;
+        }
+
+        /// <summary>
+        /// Static, but the entries are weak: a scroller whose window is closed without its
+        /// properties set back to null is not kept alive from here.
+        /// </summary>
+        private static System.Runtime.CompilerServices.ConditionalWeakTable<ScrollViewer, DependencyObject> smRegistry = new System.Runtime.CompilerServices.ConditionalWeakTable<ScrollViewer, DependencyObject>();
     }
 }

@@ -46,6 +46,21 @@ namespace WPFControls
         }
 
         /// <summary>
+        /// The grid's handlers keep the adorner alive, so it lets go of the grid's events when it
+        /// is taken out of its adorner layer.
+        /// </summary>
+        protected override void OnVisualParentChanged(DependencyObject oldParent)
+        {
+            base.OnVisualParentChanged(oldParent);
+            if (VisualParent == null)
+            {
+                mGrid.PreviewMouseLeftButtonDown -= mGrid_PreviewMouseLeftButtonDown;
+                mGrid.PreviewMouseMove -= mGrid_PreviewMouseMove;
+                mGrid.PreviewMouseLeftButtonUp -= mGrid_PreviewMouseLeftButtonUp;
+            }
+        }
+
+        /// <summary>
         /// Called after the mouse has been clicked to begin drag-selecting,
         /// derived classes can do additional setup.
         /// </summary>
@@ -275,25 +290,25 @@ namespace WPFControls
             // and the columns collapse to the start column first.
             if (col > mCol0 && col < mCol1)
             {
-                newPos.X = mGrid.VM.ColPixMap.CellTopLeftToPix(mCol1);
+                newPos.X = mGrid.VM.ColPixMap.CellTopLeftToPix(mCol1 - mGrid.VM.FixedColumnCount);
                 selection.SelectColumns(mCol0, mCol0);
             }
             else if (col <= mCol0)
             {
-                newOrigin.X = mGrid.VM.ColPixMap.CellTopLeftToPix(mCol1) - kBeginDragTolerance;
+                newOrigin.X = mGrid.VM.ColPixMap.CellTopLeftToPix(mCol1 - mGrid.VM.FixedColumnCount) - kBeginDragTolerance;
                 selection.SelectColumns(mCol1, mCol1);
             }
 
             if (row > mRow0 && row < mRow1)
             {
-                // The row branch subtracts FixedRowCount before looking up the pixel position, but
-                // the column branch and the origin branch below do not.
+                // Each branch subtracts the fixed count before looking up the pixel position, since
+                // the pixel maps count from the first data cell.
                 newPos.Y = mGrid.VM.RowPixMap.CellTopLeftToPix(mRow1 - mGrid.VM.FixedRowCount);
                 selection.SelectRows(mRow0, mRow0);
             }
             else if (row <= mRow0)
             {
-                newOrigin.Y = mGrid.VM.RowPixMap.CellTopLeftToPix(mRow1) - kBeginDragTolerance;
+                newOrigin.Y = mGrid.VM.RowPixMap.CellTopLeftToPix(mRow1 - mGrid.VM.FixedRowCount) - kBeginDragTolerance;
                 selection.SelectRows(mRow1, mRow1);
             }
         }

@@ -26,7 +26,7 @@ namespace WPFControls
 			double parentActualWidth = (textBlock.Parent as FrameworkElement).ActualWidth;
 			// Caches the fitted text per width; a repeat layout pass at the same parent width
 			// returns the earlier result without measuring again.
-			if (parentActualWidth == vm.WidthForLastTextUpdate) return vm.TextFromLastUpdate;
+			if (parentActualWidth == vm.WidthForLastTextUpdate) return vm.IsMultiLineHeader ? vm.TextFromLastUpdate : vm.TextFromLastUpdate.Replace(Environment.NewLine, " ");
 			Typeface typeFace = new Typeface(
 					textBlock.FontFamily,
 					textBlock.FontStyle, textBlock.FontWeight,
@@ -52,7 +52,7 @@ namespace WPFControls
 			{
 				text = vm.Parent.GetColumnHeaderText(
 					vm.ColumnIndex, text);
-				// Single-line headers get line breaks flattened into spaces on both return paths,
+				// Single-line headers get line breaks flattened into spaces on every return path,
 				// after the measurement, which was taken on the text with its breaks.
 				if (!vm.IsMultiLineHeader) text = text.Replace(Environment.NewLine, " ");
 				return text;

@@ -466,8 +466,8 @@ namespace WPFControls
 					double top = Parent.RowPixMap.CellTopLeftToPix(StartRow);
 					double bottom = Parent.RowPixMap.CellTopLeftToPix(EndRow + 1);
 					// True when part of a selection that starts in the fixed rows still shows
-					// below them after vertical scroll.
-					return (bottom - top) - Parent.ScrollVerticalOffset > 0;
+					// below them after vertical scroll, as HeightInPixels measures it.
+					return (bottom - top) - Parent.ScrollVerticalOffset > Parent.HeightOfFixedRows;
 				}
 				return true;
 			}

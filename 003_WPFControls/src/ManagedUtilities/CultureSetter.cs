@@ -9,13 +9,15 @@ namespace ManagedUtilities
         protected CultureInfo mCulture;
         protected CultureInfo mOrigCulture;
         protected CultureInfo mOrigUICulture;
+        protected System.Threading.Thread mThread;
 
         //======================================================================
         //
         public CultureSetter( int lcid )
         {
             mCulture = new CultureInfo( lcid );
-            mOrigUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            mThread = System.Threading.Thread.CurrentThread;
+            mOrigUICulture = mThread.CurrentUICulture;
             // Only the UI culture is switched. The formatting culture is left unchanged, and
             // mOrigCulture is never assigned.
             System.Threading.Thread.CurrentThread.CurrentUICulture = mCulture;
@@ -25,9 +27,9 @@ namespace ManagedUtilities
         //
         ~CultureSetter()
         {
-            // The restore runs in the finalizer, on the finalizer thread and at a time set by the
-            // garbage collector, not on the thread whose culture was changed.
-            System.Threading.Thread.CurrentThread.CurrentUICulture = mOrigUICulture;
+            // The restore runs in the finalizer, at a time set by the garbage collector, on the
+            // thread whose culture was changed.
+            mThread.CurrentUICulture = mOrigUICulture;
         }
 
         //======================================================================
