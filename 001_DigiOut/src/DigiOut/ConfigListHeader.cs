@@ -69,6 +69,7 @@ namespace DigiOut
             // top of the band blends into the rest of the header.
             LinearGradientBrush brush = new LinearGradientBrush(rect, this.BackColor, mGradientCol, LinearGradientMode.Vertical);
             e.Graphics.FillRectangle(brush, rect);
+            brush.Dispose();
 
             // Only Vista and unthemed systems get a base line drawn on the last pixel row; on
             // themed XP the gradient alone forms the bottom edge.
@@ -76,6 +77,7 @@ namespace DigiOut
             {
                 Pen normalBase = new Pen(mBaseLineCol);
                 e.Graphics.DrawLine(normalBase, 0, Bounds.Height - 1, Bounds.Width - 1, Bounds.Height - 1);
+                normalBase.Dispose();
             }
         }
 

@@ -510,11 +510,13 @@ namespace DigiOut
 			aPen = new Pen(mPanelBorderCol);
 			aPen.Width = 1.0F;
 
-			// Draws on a new Graphics rather than e.Graphics; neither it nor the pen is disposed
-			// here.
+			// Draws on a new Graphics rather than e.Graphics; it and the pen are disposed once the
+			// frame is drawn.
 			gDrawing = this.CreateGraphics();
 
 			gDrawing.DrawRectangle(aPen, borderRect);
+			gDrawing.Dispose();
+			aPen.Dispose();
 		}
 
 		private void FormLoad(object sender, EventArgs e)
