@@ -214,7 +214,7 @@ namespace Tests
 
 				Ui.OnOpen<DOutCfgError>(dlg =>
 				{
-					shown = Ui.Field<ErrorProvider>(dlg, "mErrorProvider").GetError(Ui.Field<Label>(dlg, "label2"));
+					shown = Ui.Field<ErrorProvider>(dlg, "mErrorProvider").GetError(Ui.Field<Label>(dlg, "mMessageLabel"));
 				});
 				((Button)form.AcceptButton).PerformClick();
 				Assert.True(form.Visible);

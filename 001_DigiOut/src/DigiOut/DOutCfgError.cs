@@ -11,7 +11,7 @@ namespace DigiOut {
 
 public partial class DOutCfgError : System.Windows.Forms.Form {
 	private System.Windows.Forms.ErrorProvider mErrorProvider;
-	private System.Windows.Forms.Label label2;
+	private System.Windows.Forms.Label mMessageLabel;
 	/// <summary>
 	/// Required designer variable.
 	/// </summary>
@@ -31,7 +31,7 @@ public partial class DOutCfgError : System.Windows.Forms.Form {
 			//
 			// Update dialog with configuration error message
 			//
-			mErrorProvider.SetError(label2, lastError);
+			mErrorProvider.SetError(mMessageLabel, lastError);
 			// Fixed size is applied after InitializeComponent so designer values cannot override
 			// it; the minimum keeps the error text from being clipped.
 			this.Size = kDefaultDialogSize;
@@ -43,7 +43,7 @@ public partial class DOutCfgError : System.Windows.Forms.Form {
 		this.components = new System.ComponentModel.Container();
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DOutCfgError));
 		this.mErrorProvider = new System.Windows.Forms.ErrorProvider(this.components);
-		this.label2 = new System.Windows.Forms.Label();
+		this.mMessageLabel = new System.Windows.Forms.Label();
 		System.Windows.Forms.Button OkBtn = new System.Windows.Forms.Button();
 		((System.ComponentModel.ISupportInitialize)(this.mErrorProvider)).BeginInit();
 		this.SuspendLayout();
@@ -53,10 +53,10 @@ public partial class DOutCfgError : System.Windows.Forms.Form {
 		this.mErrorProvider.BlinkStyle = System.Windows.Forms.ErrorBlinkStyle.NeverBlink;
 		this.mErrorProvider.ContainerControl = this;
 		//
-		// label2
+		// mMessageLabel
 		//
-		resources.ApplyResources(this.label2, "label2");
-		this.label2.Name = "label2";
+		resources.ApplyResources(this.mMessageLabel, "mMessageLabel");
+		this.mMessageLabel.Name = "mMessageLabel";
 		//
 		// OkBtn
 		//
@@ -71,7 +71,7 @@ public partial class DOutCfgError : System.Windows.Forms.Form {
 		resources.ApplyResources(this, "$this");
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 		this.CancelButton = OkBtn;
-		this.Controls.Add(this.label2);
+		this.Controls.Add(this.mMessageLabel);
 		this.Controls.Add(OkBtn);
 		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 		this.MaximizeBox = false;
