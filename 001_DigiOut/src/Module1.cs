@@ -64,10 +64,7 @@ internal static unsafe partial class Module1 {
 		pos->Height = form.Height;
 		pos->Width = form.Width;
 		if (deleteDlg) {
-			IDisposable disposable = form;
-			if (disposable != null) {
-				disposable.Dispose();
-			}
+			form.Dispose();
 		}
 		// The holder is destroyed and then freed, in that order; after this call the pointer must
 		// not be used again.

@@ -89,13 +89,11 @@ public class ConfigListPanel : System.Windows.Forms.Panel {
 			// We cache this because it crashes inside RefreshStyles
 			//
 			vsr = new VisualStyles.VisualStyleRenderer(VisualStyles.VisualStyleElement.TextBox.TextEdit.Normal);
-			Color windowFrame = vsr.GetColor(VisualStyles.ColorProperty.BorderColor);
-			mLineCol = windowFrame;
+			mLineCol = vsr.GetColor(VisualStyles.ColorProperty.BorderColor);
 		} else {
 			// For compatibility
 			//
-			Color windowFrame = Color.FromKnownColor(KnownColor.Gray);
-			mLineCol = windowFrame;
+			mLineCol = Color.FromKnownColor(KnownColor.Gray);
 		}
 	}
 

@@ -169,8 +169,7 @@ namespace DigiOut
         /// <returns></returns>
         public string ConfigName()
         {
-            string text = mConfigName.Text;
-            return text;
+            return mConfigName.Text;
         }
 
         /// <summary>
@@ -186,7 +185,6 @@ namespace DigiOut
 
         public bool HasError()
         {
-            bool err;
             // The row expects to sit in a panel whose parent is the setup form that owns the
             // shared error provider.
             DOutSetupForm form = (DOutSetupForm)this.Parent.Parent;
@@ -197,15 +195,13 @@ namespace DigiOut
 
             // An empty error text from the provider means the name passed the empty and duplicate
             // checks.
-            err = form.mErrorProvider.GetError(mConfigName) == "" ? false : true;
-            return err;
+            return form.mErrorProvider.GetError(mConfigName) != "";
         }
 
         public string GetError()
         {
             DOutSetupForm form = (DOutSetupForm)this.Parent.Parent;
-            string err = form.mErrorProvider.GetError(mConfigName);
-            return err;           
+            return form.mErrorProvider.GetError(mConfigName);
         }
         
         /// <summary>
@@ -512,29 +508,27 @@ namespace DigiOut
             Hashtable dups = new Hashtable();            // Hash table for maintaining list of all the unique controls
             DOutSetupForm form = (DOutSetupForm)this.Parent.Parent;
             DOutConfigRow current;
-            string ccn;
-            Control dcn;
+            string name;
 
             while (myEnumerator.MoveNext())
             {
                 current = (DOutConfigRow)myEnumerator.Current;
                 // Lower-casing makes "Out" and "OUT" count as duplicates.
-                ccn = current.mConfigName.Text.ToLower();
+                name = current.mConfigName.Text.ToLower();
                 /// State change on configname edit
-                if (string.IsNullOrEmpty(ccn))
+                if (string.IsNullOrEmpty(name))
                 {
                     // An empty name gets its own error and is left out of the map, so two blank
                     // rows are not also reported as duplicates.
                     form.mErrorProvider.SetError(current.mConfigName, "Type a configuration title");
                     continue;
                 }
-                if (dups.ContainsKey(ccn))
+                if (dups.ContainsKey(name))
                 {
                     // Both the current box and the first box with the same name are marked, so
                     // either one shows why it is invalid.
                     form.mErrorProvider.SetError(current.mConfigName, "Duplicate configuration title");
-                    dcn = (Control)dups[ccn];
-                    form.mErrorProvider.SetError(dcn, "Duplicate configuration title");
+                    form.mErrorProvider.SetError((Control)dups[name], "Duplicate configuration title");
                 }
                 else
                 {
@@ -542,7 +536,7 @@ namespace DigiOut
                     // it again, so after a full pass every row's error reflects the current set of
                     // names.
                     form.mErrorProvider.SetError(current.mConfigName, "");
-                    dups[ccn] = current.mConfigName;
+                    dups[name] = current.mConfigName;
                 }
             }
         }
@@ -591,8 +585,7 @@ namespace DigiOut
         /// <param name="e"></param>
         private void mBit_MouseEnter(object sender, System.EventArgs e)
         {
-            Button sendButton = null; 
-            sendButton = (Button)sender;
+            Button sendButton = (Button)sender;
 
             // Border size 1 only shows up while hovering; leaving sets it back to 0, so the bit
             // image alone shows the state.
@@ -606,11 +599,9 @@ namespace DigiOut
         /// <param name="e"></param>
         private void mBit_MouseLeave(object sender, System.EventArgs e)
         {
-            Button sendButton = null; 
-            sendButton = (Button)sender; 
+            Button sendButton = (Button)sender;
 
             sendButton.FlatAppearance.BorderSize = 0;
-            return; 
         }
     }
 }

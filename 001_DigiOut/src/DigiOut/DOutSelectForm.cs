@@ -100,11 +100,7 @@ namespace DigiOut
 		   // InitializeComponent.
 		   if(components != null)
 		   {
-			  IDisposable aDisposer = components;
-			  if (aDisposer != null)
-			  {
-				 aDisposer.Dispose();
-			  }
+			  components.Dispose();
 		   }
 		}
 	

@@ -84,11 +84,7 @@ namespace DigiOut
 			// both were created with it.
 			if(components != null)
 			{
-				IDisposable aDisposer = components;
-				if (aDisposer != null)
-				{
-					aDisposer.Dispose();
-				}
+				components.Dispose();
 			}
 		}
 

@@ -151,9 +151,7 @@ namespace DigiOut
 		/// </summary>
 		public unsafe void AddRow(int index, string configName, int bits, bool onToolbar)
 		{
-			DOutConfigRow row = null;
-			
-			row = new DOutConfigRow(mHost,index,mCfgList.Width, configName, bits, onToolbar);
+			DOutConfigRow row = new DOutConfigRow(mHost,index,mCfgList.Width, configName, bits, onToolbar);
 			mCfgList.Controls.Add(row);
 			// Rows dock to the top in reverse child order, so the newest goes to the front to
 			// stand last.
@@ -187,29 +185,16 @@ namespace DigiOut
 			if ((mHeadingCtrls == null) || (mCfgList == null) || (mHeaderBar == null))
 				return;
 			
-			int iW1, iW2;
-			int iFinalW;
+			int listWidth = mCfgList.ClientSize.Width;
+			int barWidth = mHeaderBar.ClientSize.Width;
 
-			Size hSize;
-			Size lSize;
-			Size bSize;
-
-			hSize = mHeadingCtrls.ClientSize;
-			int hclWid = hSize.Width;
-			lSize = mCfgList.ClientSize;
-			iW1 = lSize.Width;
-			bSize = mHeaderBar.ClientSize;
-			iW2 = bSize.Width;
-
-			if (iW1 >= iW2)
+			if (listWidth >= barWidth)
 			{
-				iW1 = iW2;
+				listWidth = barWidth;
 			}
 
 			// A width under 78 gives a negative value here.
-			iFinalW = iW1 - 78;
-
-			mHeadingCtrls.Width = iFinalW;
+			mHeadingCtrls.Width = listWidth - 78;
 		}
 
 		protected void SetTransparency()
@@ -228,8 +213,7 @@ namespace DigiOut
 
 					if (chCtrl != null)
 					{
-						Color aColor = Color.Transparent;
-						chCtrl.BackColor = aColor;
+						chCtrl.BackColor = Color.Transparent;
 					}
 
 				}
@@ -250,8 +234,6 @@ namespace DigiOut
 		protected void SetPanelBorderColor()
 		{
 			VisualStyleRenderer aRenderer = null;
-			Color aColor;
-			Color dfltColor;
 
 			// Uses the themed text-box border colour when visual styles are active, otherwise
 			// gray, so the painted frame matches the theme.
@@ -259,15 +241,11 @@ namespace DigiOut
 			{
 				aRenderer = new VisualStyleRenderer(VisualStyleElement.TextBox.TextEdit.Normal);
 				
-				aColor = aRenderer.GetColor(System.Windows.Forms.VisualStyles.ColorProperty.BorderColor);
-
-				mPanelBorderCol = aColor;			    
+				mPanelBorderCol = aRenderer.GetColor(System.Windows.Forms.VisualStyles.ColorProperty.BorderColor);
 			}
 			else
 			{
-				dfltColor = Color.FromKnownColor(KnownColor.Gray);
-			  
-				mPanelBorderCol = dfltColor;
+				mPanelBorderCol = Color.FromKnownColor(KnownColor.Gray);
 			}
 		}
 	
@@ -292,7 +270,7 @@ namespace DigiOut
             this.mToolTip = new System.Windows.Forms.ToolTip(this.components);
             Button OkBtn = new Button();
             Button CancelBtn = new Button();
-            Label lbl1 = new Label();
+            Label ConfigLabel = new Label();
             ((System.ComponentModel.ISupportInitialize)(this.mErrorProvider)).BeginInit();
             this.mHeaderPH.SuspendLayout();
             this.mHeadingCtrls.SuspendLayout();
@@ -314,11 +292,11 @@ namespace DigiOut
             CancelBtn.Name = "Cancel";
             CancelBtn.UseVisualStyleBackColor = true;
             // 
-            // lbl1
+            // ConfigLabel
             // 
-            resources.ApplyResources(lbl1, "mConfigLabel");
-            lbl1.BackColor = System.Drawing.Color.Transparent;
-            lbl1.Name = "mConfigLabel";
+            resources.ApplyResources(ConfigLabel, "mConfigLabel");
+            ConfigLabel.BackColor = System.Drawing.Color.Transparent;
+            ConfigLabel.Name = "mConfigLabel";
             // 
             // Help
             // 
@@ -378,7 +356,7 @@ namespace DigiOut
             this.mHeadingCtrls.Controls.Add(this.mBitsLabel6);
             this.mHeadingCtrls.Controls.Add(this.mBitsLabel7);
             this.mHeadingCtrls.Controls.Add(this.mBitsLabel8);
-            this.mHeadingCtrls.Controls.Add(lbl1);
+            this.mHeadingCtrls.Controls.Add(ConfigLabel);
             resources.ApplyResources(this.mHeadingCtrls, "mHeadingCtrls");
             this.mHeadingCtrls.Name = "mHeadingCtrls";
             // 
