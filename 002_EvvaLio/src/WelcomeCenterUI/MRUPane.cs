@@ -83,7 +83,7 @@ namespace WelcomeCenterUI
                 {
                     mBtnNew = new EvvaLio.ButtonCloneOpenNew();
                     mBtnNew.Name = nameof(mBtnNew);
-                    CopyButtonProperies(mBtnNewTmpl, mBtnNew);
+                    CopyButtonProperties(mBtnNewTmpl, mBtnNew);
                     mBtnNew.Text = kBtnNewText;
                     mBtnNew.Click += new System.EventHandler(mBtnNew_Click);
 
@@ -98,7 +98,7 @@ namespace WelcomeCenterUI
                 {
                     mBtnClone = new EvvaLio.ButtonCloneOpenNew();
                     mBtnClone.Name = nameof(mBtnClone);
-                    CopyButtonProperies(mBtnCloneTmpl, mBtnClone);
+                    CopyButtonProperties(mBtnCloneTmpl, mBtnClone);
                     mBtnClone.Text = kBtnCloneText;
                     mBtnClone.Click += new System.EventHandler(mBtnClone_Click);
                     if (mLayoutPnl.Controls.Contains(mBtnCloneTmpl))
@@ -112,7 +112,7 @@ namespace WelcomeCenterUI
                 {
                     mBtnOpen = new EvvaLio.ButtonCloneOpenNew();
                     mBtnOpen.Name = nameof(mBtnOpen);
-                    CopyButtonProperies(mBtnOpenTmpl, mBtnOpen);
+                    CopyButtonProperties(mBtnOpenTmpl, mBtnOpen);
                     mBtnOpen.Text = kBtnOpenText;
                     mBtnOpen.Click += new System.EventHandler(mBtnOpen_Click);
 
@@ -128,7 +128,7 @@ namespace WelcomeCenterUI
             }
         }
 
-        private void CopyButtonProperies(Button fromButton, ButtonCloneOpenNew toButton)
+        private void CopyButtonProperties(Button fromButton, ButtonCloneOpenNew toButton)
         {
             toButton.ImageList = mBtnImageList;
             toButton.Image = fromButton.Image;

@@ -348,8 +348,7 @@ namespace WelcomeCenterUI
         {
             mSnapZoneSize = zoneSize;
             mInSnapMode = true;
-            Point cursorPos = Cursor.Position;
-            mSnapCursorPos = cursorPos;
+            mSnapCursorPos = Cursor.Position;
         }
 
         public void AddMRUPane(MRUPane pane)
@@ -374,17 +373,14 @@ namespace WelcomeCenterUI
             Bitmap bitmap = this.BackgroundImage != null ? new Bitmap(this.BackgroundImage) : null;
             if(bitmap != null)
             {
-                Color colo = bitmap.GetPixel(0, 0);
-                BackColor = colo;
-                mStatusPanel.BackColor = colo;
-                mQALinksPanel.BackColor = colo;
+                Color colour = bitmap.GetPixel(0, 0);
+                BackColor = colour;
+                mStatusPanel.BackColor = colour;
+                mQALinksPanel.BackColor = colour;
             }
             else
             {
-                Color colo = new Color();
-
-                colo = Color.FromArgb(240, 240, 240); // column lt gray
-                BackColor = colo;
+                BackColor = Color.FromArgb(240, 240, 240); // column lt gray
             }
             if(bitmap != null)
             {
@@ -392,7 +388,7 @@ namespace WelcomeCenterUI
             }
         }
 
-        private void CopyButtonProperies(Button fromButton, ButtonQuickAccess toButton)
+        private void CopyButtonProperties(Button fromButton, ButtonQuickAccess toButton)
         {
             toButton.ImageList = mBtnImageList;
             toButton.Image = fromButton.Image;

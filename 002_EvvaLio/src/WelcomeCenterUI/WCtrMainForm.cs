@@ -59,7 +59,7 @@ namespace WelcomeCenterUI
         {
             ButtonQuickAccess button = new ButtonQuickAccess();
             button.Name = template.Name.Replace("Tmpl", "");
-            CopyButtonProperies(template, button);
+            CopyButtonProperties(template, button);
             button.ImageIndex = imageIndex;
             button.Text = text;
             button.Click += click;
