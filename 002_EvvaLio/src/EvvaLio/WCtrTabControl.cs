@@ -133,10 +133,10 @@ namespace EvvaLio
             Graphics graph = e.Graphics;
             Rectangle clipBounds = e.ClipRectangle;
 
-            Rectangle boundsQQQ = GetTabRect(index);
+            Rectangle tabBounds = GetTabRect(index);
 
             // Only re-paint those tabs which need repainting.
-            if (boundsQQQ.IntersectsWith(clipBounds))
+            if (tabBounds.IntersectsWith(clipBounds))
             {
                 // Order matters: fill, then border over the fill's edge, then text on top.
                 PaintTabBackground(graph, index, path);
@@ -155,7 +155,7 @@ namespace EvvaLio
         protected void PaintTabBackground(Graphics graph, int index,
             GraphicsPath path)
         {
-            Rectangle boundsQQQ = GetTabRect(index);
+            Rectangle tabBounds = GetTabRect(index);
 
             // The selected tab runs dark at the top to light at the bottom; the others run light
             // to dark, so the selection reads as inverted.
@@ -165,13 +165,13 @@ namespace EvvaLio
                 LinearGradientBrush fillBrush;
                 if (IsSystemTab(index))
                 {
-                    fillBrush = new LinearGradientBrush(boundsQQQ,
+                    fillBrush = new LinearGradientBrush(tabBounds,
                         mSysTabDark, mSysTabLight,
                         LinearGradientMode.Vertical);
                 }
                 else
                 {
-                    fillBrush = new LinearGradientBrush(boundsQQQ,
+                    fillBrush = new LinearGradientBrush(tabBounds,
                         mUserTabDark, mUserTabLight,
                         LinearGradientMode.Vertical);
                 }
@@ -184,13 +184,13 @@ namespace EvvaLio
                 LinearGradientBrush fillBrush;
                 if (IsSystemTab(index))
                 {
-                    fillBrush = new LinearGradientBrush(boundsQQQ,
+                    fillBrush = new LinearGradientBrush(tabBounds,
                         mSysTabLight, mSysTabDark,
                         LinearGradientMode.Vertical);
                 }
                 else
                 {
-                    fillBrush = new LinearGradientBrush(boundsQQQ,
+                    fillBrush = new LinearGradientBrush(tabBounds,
                         mUserTabLight, mUserTabDark,
                         LinearGradientMode.Vertical);
                 }
@@ -203,16 +203,15 @@ namespace EvvaLio
             Point clientMousePos = this.PointToClient(mousePos);
             // The cursor position is read at paint time, so the highlight is only as current as
             // the last repaint.
-            if (boundsQQQ.Contains(clientMousePos))
+            if (tabBounds.Contains(clientMousePos))
             {
                 // With a single page there is nothing to choose between, so no hover highlight is
                 // drawn.
-                if (HotTrack == true && TabPages.Count > 1)
+                if (HotTrack && TabPages.Count > 1)
                 {
-                    Color white = Color.White;
                     // Alpha 50 of 255 gives roughly a 20% white wash over the gradient.
                     SolidBrush highliteBrush =
-                        new SolidBrush(Color.FromArgb(50, white));
+                        new SolidBrush(Color.FromArgb(50, Color.White));
                     graph.FillPath(highliteBrush, path);
                     highliteBrush.Dispose();
                 }
@@ -231,21 +230,20 @@ namespace EvvaLio
             // Anti-aliasing smooths the rounded corners of the outline.
             graph.SmoothingMode = SmoothingMode.AntiAlias;
             Pen p;
-            Rectangle boundsQQQ = GetTabRect(index);
+            Rectangle tabBounds = GetTabRect(index);
 
             if (index == this.SelectedIndex)
             {
-                Rectangle r3 = boundsQQQ;
                 LinearGradientBrush borderBrush;
                 if (IsSystemTab(index))
                 {
-                    borderBrush = new LinearGradientBrush(r3,
+                    borderBrush = new LinearGradientBrush(tabBounds,
                             mSysTabDark, mSysTabLight,
                             LinearGradientMode.Vertical);
                 }
                 else
                 {
-                    borderBrush = new LinearGradientBrush(r3,
+                    borderBrush = new LinearGradientBrush(tabBounds,
                             mUserTabDark, mUserTabLight,
                             LinearGradientMode.Vertical);
                 }
@@ -260,13 +258,13 @@ namespace EvvaLio
                 LinearGradientBrush borderBrush;
                 if (IsSystemTab(index))
                 {
-                    borderBrush = new LinearGradientBrush(boundsQQQ,
+                    borderBrush = new LinearGradientBrush(tabBounds,
                         mSysTabLight, mSysTabDark,
                         LinearGradientMode.Vertical);
                 }
                 else
                 {
-                    borderBrush = new LinearGradientBrush(boundsQQQ,
+                    borderBrush = new LinearGradientBrush(tabBounds,
                         mUserTabLight, mUserTabDark,
                         LinearGradientMode.Vertical);
                 }
@@ -279,13 +277,12 @@ namespace EvvaLio
             // Highlite border if the mouse cursor is hovering over the tab.
             Point mousePos = Cursor.Position;
             Point clientMousePos = this.PointToClient(mousePos);
-            if (boundsQQQ.Contains(clientMousePos))
+            if (tabBounds.Contains(clientMousePos))
             {
-                if (HotTrack == true && TabPages.Count > 1)
+                if (HotTrack && TabPages.Count > 1)
                 {
-                    Color white = Color.White;
                     SolidBrush highliteBrush =
-                        new SolidBrush(Color.FromArgb(50, white));
+                        new SolidBrush(Color.FromArgb(50, Color.White));
                     p = new Pen(highliteBrush, 1.0f);
                     graph.DrawPath(p, path);
                     p.Dispose();
@@ -304,9 +301,8 @@ namespace EvvaLio
             Rectangle bounds = GetTabRect(index);
             // Text is inset 2 px from the left and top and loses 6 px of width, so the ellipsis
             // appears before the label reaches the tab edge.
-            Rectangle boundsPlus1 = new Rectangle(bounds.Left + 2,
+            Rectangle textBounds = new Rectangle(bounds.Left + 2,
                 bounds.Top + 2, bounds.Width - 6, bounds.Height);
-            Rectangle textBounds = boundsPlus1;
             String tabText = TabPages[index].Text;
 
             // NoWrap with EllipsisCharacter keeps each label on one line and ends long text with
@@ -329,8 +325,7 @@ namespace EvvaLio
                 textBrush = new SolidBrush(mTabTextColNormal);
             }
 
-            RectangleF textRect = textBounds;
-            graph.DrawString(tabText, mTabTextFont, textBrush, textRect, sf);
+            graph.DrawString(tabText, mTabTextFont, textBrush, textBounds, sf);
             textBrush.Dispose();
             sf.Dispose();
         }
@@ -345,39 +340,37 @@ namespace EvvaLio
             GraphicsPath path = new GraphicsPath();
             path.Reset();
 
-            Rectangle boundsQQQ = GetTabRect(index);
+            Rectangle tabBounds = GetTabRect(index);
             // The path is one pixel narrower on each side, leaving a gap between neighbouring
             // tabs.
-            boundsQQQ.Inflate(-1, 0);
+            tabBounds.Inflate(-1, 0);
 
-            float left = boundsQQQ.Left;
-            float top = boundsQQQ.Top;
+            float left = tabBounds.Left;
+            float top = tabBounds.Top;
             // Height grows by one pixel so the open bottom reaches the page edge.
-            float height = boundsQQQ.Height+1.0f;
-            float width = boundsQQQ.Width-1.0f;
+            float height = tabBounds.Height+1.0f;
+            float width = tabBounds.Width-1.0f;
 
-            float rightMostPos = (float)((double)width + (double)left);
-            float bottomMostPos = (float)((double)height + (double)top);
+            float rightMostPos = width + left;
+            float bottomMostPos = height + top;
 
             // Curvy corner size around 6 pixels wide.
-            float kWidth = 6.0f;
+            float cornerSize = 6.0f;
             // The straight sides stop half a corner size below the top, where the arcs begin.
-            float kPos = top + 0.5f * kWidth;
+            float sideTop = top + 0.5f * cornerSize;
 
             // The path runs up the left side, across the top and down the right; it is never
             // closed, so no border is drawn along the bottom.
-            path.AddLine(left, bottomMostPos, left, kPos);
-            path.AddArc(left, top, kWidth, kWidth, 180, 90);
+            path.AddLine(left, bottomMostPos, left, sideTop);
+            path.AddArc(left, top, cornerSize, cornerSize, 180, 90);
 
-            double rightArc = (double)width + (double)left;
             // Example: left 10, width 140 gives a right edge of 150 and a right arc starting at
             // 144.
-            float rightArc2 = (float)(rightArc - kWidth);
-            path.AddLine(left+0.5f*kWidth, top, rightArc2, top);
-            path.AddArc(rightArc2, top, kWidth, kWidth, 270, 90);
+            float rightArc = rightMostPos - cornerSize;
+            path.AddLine(left+0.5f*cornerSize, top, rightArc, top);
+            path.AddArc(rightArc, top, cornerSize, cornerSize, 270, 90);
 
-            float rightArcFloat = (float)rightArc;
-            path.AddLine(rightArcFloat, kPos, rightArcFloat, bottomMostPos);
+            path.AddLine(rightMostPos, sideTop, rightMostPos, bottomMostPos);
 
             return path;
         }
@@ -536,8 +529,8 @@ namespace EvvaLio
             {
                 for (int i = 0; i < this.TabCount; i++)
                 {
-                    Rectangle boundsQQQ = GetTabRect(i);
-                    if (boundsQQQ.Contains(pt))
+                    Rectangle tabBounds = GetTabRect(i);
+                    if (tabBounds.Contains(pt))
                     {
                         return i;
                     }
@@ -551,7 +544,7 @@ namespace EvvaLio
         /// </summary>
         protected override /*virtual*/ void Dispose(bool disposing)
         {
-            if (disposing == true)
+            if (disposing)
             {
                 try {
                     mTabTextFont.Dispose();
