@@ -103,12 +103,9 @@ namespace EvvaLio
          // The image is drawn only if it fits the clip width with 4 pixels to spare. Example: a
          // 100 wide clip and a 24 wide image give x = 50 - 12 = 38, at y = 4.
          RectangleF clipBounds = mGraphics.ClipBounds;
-         double test = image.Width + 4;
-         if (test <= clipBounds.Width)
+         if (image.Width + 4 <= clipBounds.Width)
          {
-            RectangleF clip2 = mGraphics.ClipBounds;
-            double test2 = clip2.Width * 0.5;
-            float center = (float)test2 - (float)(image.Width / 2);
+            float center = (float)(clipBounds.Width * 0.5) - (float)(image.Width / 2);
             PointF point = new PointF(center, 4);
             if (mGraphics != null)
             {
@@ -138,14 +135,8 @@ namespace EvvaLio
       RectangleF clip = mGraphics.ClipBounds;
       // The caption box starts 29 pixels below the clip top and is 33 pixels shorter than the
       // clip, leaving room for the image above it.
-      Point relativeChildLocationTemp = new Point(0, (int)clip.Top + 29);
-        
-      RectangleF clip2 = mGraphics.ClipBounds;
-      RectangleF clip3 = mGraphics.ClipBounds;
-      Size train = new Size((int)clip3.Width, (int)clip2.Height - 33);
-	  
-      SizeF size = (SizeF)train;
-      PointF pos = (System.Drawing.PointF)relativeChildLocationTemp;
+      PointF pos = new Point(0, (int)clip.Top + 29);
+      SizeF size = new Size((int)clip.Width, (int)clip.Height - 33);
 	  
       RectangleF textBox = new RectangleF(pos, size);
         
@@ -170,9 +161,9 @@ namespace EvvaLio
             finally
             {
                if (format != null)
-                  ((IDisposable)format).Dispose();
+                  format.Dispose();
                if (brush != null)
-                  ((IDisposable)brush).Dispose();
+                  brush.Dispose();
             }
             return ret;
         }
@@ -198,7 +189,7 @@ namespace EvvaLio
           finally
           {
              if (pen != null)
-                ((IDisposable)pen).Dispose();
+                pen.Dispose();
           }
           return ret;
         }
@@ -249,11 +240,9 @@ namespace EvvaLio
         base.OnMouseMove(e);
         if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
         {
-            Point mousePos = new Point(e.Location.X, e.Location.Y);
-		    Rectangle mousePosRect = ClientRectangle;
 		    // While the left button drags outside the client area with capture held, the button is
 		    // shown as not hot.
-		    if (!mousePosRect.Contains(mousePos) && this.Capture)
+		    if (!ClientRectangle.Contains(e.Location) && this.Capture)
             {
                 mHot = false;
                 OnMouseLeave(e);
@@ -301,8 +290,7 @@ namespace EvvaLio
 
     protected GraphicsPath GetRectGraphicsPath(PaintEventArgs e)
     {
-        Size zeroSize = new Size(0, 0);
-        return GetRectGraphicsPath(e, zeroSize);
+        return GetRectGraphicsPath(e, new Size(0, 0));
       }
 
     protected GraphicsPath GetRoundRectGraphicsPath(PaintEventArgs e, float radius)
@@ -319,25 +307,22 @@ namespace EvvaLio
 	    GraphicsPath path = new GraphicsPath();
 	    // Example: a 100 by 40 clip at 0,0 with radius 3 becomes 99 by 39; the top edge runs from
 	    // x 3 to 93 and the arcs have diameter 6.
-	    double temp = sizeW + locationX;
-	    double tempR = radius * 2;
-        float tempWidth = (float)(temp - tempR);
+	    float right = sizeW + locationX;
+        float arcX = right - radius * 2;
 	    
-        float tempX = (float)(locationX + radius);
-        path.AddLine(tempX, locationY, tempWidth, locationY);
+        float lineStartX = locationX + radius;
+        path.AddLine(lineStartX, locationY, arcX, locationY);
 	    float diameter = radius * 2;
-	    path.AddArc(tempWidth, locationY, diameter, diameter, 270, 90);
-    	double temp2 = sizeH + locationY;
-	    float tempHeight = (float)(temp2 - tempR);
+	    path.AddArc(arcX, locationY, diameter, diameter, 270, 90);
+    	float bottom = sizeH + locationY;
+	    float arcY = bottom - radius * 2;
 	    
-        float tempLocX = (float)temp;
-        float tempY = (float)(locationY + radius);
-        path.AddLine(tempLocX, tempY, tempLocX, tempHeight);
-	    path.AddArc(tempWidth, tempHeight, diameter, diameter, 0, 90);
-	    float tempBottomH = (float)temp2;
-        path.AddLine(tempWidth, tempBottomH, tempX, tempBottomH);
-	    path.AddArc(locationX, tempHeight, diameter, diameter, 90, 90);
-	    path.AddLine(locationX, tempHeight, locationX, tempY);
+        float lineStartY = locationY + radius;
+        path.AddLine(right, lineStartY, right, arcY);
+	    path.AddArc(arcX, arcY, diameter, diameter, 0, 90);
+        path.AddLine(arcX, bottom, lineStartX, bottom);
+	    path.AddArc(locationX, arcY, diameter, diameter, 90, 90);
+	    path.AddLine(locationX, arcY, locationX, lineStartY);
 	    path.AddArc(locationX, locationY, diameter, diameter, 180, 90);
 	    path.CloseFigure();
 	    return path;
@@ -347,9 +332,7 @@ namespace EvvaLio
     {
         this.ResizeRedraw = true;
         
-        Color cTransparent;
-        cTransparent = System.Drawing.Color.Transparent;
-        this.BackColor = cTransparent;
+        this.BackColor = System.Drawing.Color.Transparent;
         this.SetStyle(ControlStyles.UserPaint, true);
         this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
         this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
@@ -359,10 +342,8 @@ namespace EvvaLio
     {
       // Weighted luminance 0.3 R + 0.59 G + 0.11 B, keeping alpha. Example: pure red 255,0,0 gives
       // gray 77.
-      double dTemp = col.G * 0.59;
-      double dTemp2 = (col.R * 0.3) + dTemp;
-      Int32 wGray = Convert.ToInt32((col.B * 0.11) + dTemp2);
-      return Color.FromArgb(col.A, wGray, wGray, wGray);
+      Int32 gray = Convert.ToInt32((col.B * 0.11) + ((col.R * 0.3) + col.G * 0.59));
+      return Color.FromArgb(col.A, gray, gray, gray);
     }
 
     protected Bitmap MakeDisabledImage(Image image)
@@ -372,20 +353,20 @@ namespace EvvaLio
 	    {
 	      Bitmap bitmap = new Bitmap(image.Width, image.Height);
 	      Graphics graphics = Graphics.FromImage(bitmap);
-	      double temp = System.Math.Cos(wide45Rad);
-	      double temp2 = System.Math.Sin(wide45Rad);
-	      double temp3 = System.Math.Cos(wide38Rad);
-	      double temp4 = System.Math.Sin(wide38Rad);
+	      double cos45 = System.Math.Cos(wide45Rad);
+	      double sin45 = System.Math.Sin(wide45Rad);
+	      double cos38 = System.Math.Cos(wide38Rad);
+	      double sin38 = System.Math.Sin(wide38Rad);
     	  
 	      // Each output channel mixes all inputs with the same weights, which removes the hue,
 	      // then scales it by 0.4 and adds 0.4 to lighten it.
-	      float num4 = (float)((temp3 * temp) * 0.4000000059604645);
-	      float num5 = (float)((temp3 * temp2) * 0.4000000059604645);
-	      float num6 = (float)(temp4 * 0.4000000059604645);
+	      float redWeight = (float)((cos38 * cos45) * 0.4000000059604645);
+	      float greenWeight = (float)((cos38 * sin45) * 0.4000000059604645);
+	      float blueWeight = (float)(sin38 * 0.4000000059604645);
 	      float[][] m = new float[][] {
-		new float[] { num4 + 0f, num5, num6, 0f, 0f },
-		new float[] { num4, num5 + 0f, num6, 0f, 0f },
-		new float[] { num4, num5, num6 + 0f, 0f, 0f },
+		new float[] { redWeight, greenWeight, blueWeight, 0f, 0f },
+		new float[] { redWeight, greenWeight, blueWeight, 0f, 0f },
+		new float[] { redWeight, greenWeight, blueWeight, 0f, 0f },
 		new float[] { 0f, 0f, 0f, 1f, 0f },
 		new float[] { 0.4f, 0.4f, 0.4f, 0f, 1f } };
 		
@@ -404,9 +385,9 @@ namespace EvvaLio
 	      finally
 	      {
 		    if (graphics != null)
-			  ((IDisposable)graphics).Dispose();
+			  graphics.Dispose();
 		    if (imageAttr != null)
-			  ((IDisposable)imageAttr).Dispose();
+			  imageAttr.Dispose();
 	      }
 	      return bitmap;
 	    }
@@ -427,17 +408,9 @@ namespace EvvaLio
         Rectangle clientRect = this.ClientRectangle;
         // The live cursor position is checked as well as mHot, so a missed leave message cannot
         // leave the button looking hot.
-        Point mousePos = new Point(Control.MousePosition.X, Control.MousePosition.Y);
-        
-        Point mPos = this.PointToClient(mousePos);
+        Point mPos = this.PointToClient(Control.MousePosition);
       
-        int IhotTemp;
-        if (clientRect.Contains(mPos) && mHot )
-          IhotTemp = 1;
-        else
-          IhotTemp = 0;
-        
-        Boolean isHot = IhotTemp != 0;
+        Boolean isHot = clientRect.Contains(mPos) && mHot;
         // Always false, so the focus rectangle branch below never runs.
         Boolean hasFocus = false;
         Boolean isPressed = this.Capture;
@@ -449,8 +422,7 @@ namespace EvvaLio
         // path is filled white.
         if (Application.RenderWithVisualStyles)
         {
-            Rectangle rect = this.ClientRectangle;
-            ButtonRenderer.DrawParentBackground(e.Graphics, rect, this);
+            ButtonRenderer.DrawParentBackground(e.Graphics, clientRect, this);
         }
         else
         {
@@ -464,7 +436,7 @@ namespace EvvaLio
             finally
             {
                 if (bkBrush != null)
-                   ((IDisposable)bkBrush).Dispose();			     
+                   bkBrush.Dispose();			     
             }
         }
 
@@ -480,16 +452,16 @@ namespace EvvaLio
                   wCol = new Pen(kColBorderPressed);
                   try
                   {
-                    bool curRendering = Application.RenderWithVisualStyles;
+                    bool themed = Application.RenderWithVisualStyles;
                     GraphicsPath gPath;
                     // Rounded corners are used only with visual styles; otherwise the square path
                     // is kept and the border is inset by one pixel.
-                    if (curRendering == true)
+                    if (themed)
                       gPath = roundRectPath;
                     else
                       gPath = path;
                     elemPainter.PaintBackground(this, gPath, lgBrushPressed);
-                    if (curRendering == true)
+                    if (themed)
                       elemPainter.PaintBorder(roundRectPath, wCol);
                     else
                     {
@@ -507,9 +479,9 @@ namespace EvvaLio
                    finally
                    {
                      if (lgBrushPressed != null)
-                        ((IDisposable)lgBrushPressed).Dispose();
+                        lgBrushPressed.Dispose();
                      if (wCol != null)
-                        ((IDisposable)wCol).Dispose();
+                        wCol.Dispose();
                    }
                 }
                 else if (isHot)
@@ -517,21 +489,20 @@ namespace EvvaLio
                   // Lightened twice so the top of the hot gradient is close to white and fades
                   // down to the hot color.
                   Color mainColor = ControlPaint.LightLight(ControlPaint.LightLight(kColBackHot));
-                  Color otherColor2 = kColBackHot;
 
-                  lgBrush = new LinearGradientBrush(clientRect, mainColor, otherColor2, LinearGradientMode.Vertical);    
+                  lgBrush = new LinearGradientBrush(clientRect, mainColor, kColBackHot, LinearGradientMode.Vertical);    
                   
                   pCol = new Pen(kColBorderPressed);
                   try
                   {
-                    bool curRendering = Application.RenderWithVisualStyles;
+                    bool themed = Application.RenderWithVisualStyles;
                     GraphicsPath gPath;
-                    if (curRendering == true)
+                    if (themed)
                       gPath = roundRectPath;
                     else
                       gPath = path;
                     elemPainter.PaintBackground(this, gPath, lgBrush);
-                    if (curRendering == true)
+                    if (themed)
                       elemPainter.PaintBorder(roundRectPath, pCol);
                     else
                     {
@@ -549,9 +520,9 @@ namespace EvvaLio
                 finally
                 {
                     if (lgBrush != null)
-                        ((IDisposable)lgBrush).Dispose();
+                        lgBrush.Dispose();
                     if (pCol != null)
-                        ((IDisposable)pCol).Dispose();
+                        pCol.Dispose();
                   }
                 }
             }
@@ -570,16 +541,16 @@ namespace EvvaLio
               finally
               {
                 if (path2 != null)
-                    ((IDisposable)path2).Dispose();
+                    path2.Dispose();
               }
             }
         }
         // The shared paths are released here once the pressed and hot branches are done with
         // them, enabled or not.
         if (path != null)
-          ((IDisposable)path).Dispose();
+          path.Dispose();
         if (roundRectPath != null)
-          ((IDisposable)roundRectPath).Dispose();
+          roundRectPath.Dispose();
     }
 
     protected virtual void PaintTextAndBitmap(PaintEventArgs e)
@@ -611,7 +582,7 @@ namespace EvvaLio
         finally
         {
              if (path != null)
-                ((IDisposable)path).Dispose();
+                path.Dispose();
              if (disabledImage != null)
                 disabledImage.Dispose();
         }

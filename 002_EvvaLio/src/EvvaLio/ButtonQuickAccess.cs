@@ -26,23 +26,17 @@ namespace EvvaLio
       #region OnPaint
       protected override void PaintTextAndBitmap(PaintEventArgs e)
       {
-	      ControlElementPainterQA painter2 = new ControlElementPainterQA(e.Graphics);
+	      ControlElementPainterQA painter = new ControlElementPainterQA(e.Graphics);
 	      GraphicsPath path = GetRectGraphicsPath(e);
 
 	      // Created on every paint and disposed in the finally block, whichever font ends up being
 	      // used.
 	      Font underlinedFont = new Font(this.Font, FontStyle.Underline);
 	      // Check if mouse is over the button, if so set look to be link
-	      bool link;
-	      Point mousePos = new Point(Control.MousePosition.X, Control.MousePosition.Y);
-		  Rectangle mousePosRect = this.ClientRectangle;
-		  Point mousePosLocalized = this.PointToClient(mousePos);
+		  Point mousePosLocalized = this.PointToClient(Control.MousePosition);
 		  // Same hot test as the background: mHot must be set and the cursor must be inside the
 		  // client area.
-		  if (mousePosRect.Contains(mousePosLocalized) && mHot)
-    	    link = true;
-	      else
-	        link = false; 
+		  bool link = this.ClientRectangle.Contains(mousePosLocalized) && mHot;
 
           Font fontToUse;
           Bitmap disabledImage = null;
@@ -51,24 +45,24 @@ namespace EvvaLio
 		    Image image = this.Image;
 		    if (!this.Enabled && image != null)
 			    image = disabledImage = MakeDisabledImage(image);
-		    painter2.PaintImage(image);
+		    painter.PaintImage(image);
 		    Color col = kColLinkTextEnabled;
 		    if (!this.Enabled)
 			    col = kColTextDisabled;
-		    if (link == true)
+		    if (link)
 		      fontToUse = underlinedFont;
 		    else
 		      fontToUse = this.Font;
-		    painter2.PaintText(path, fontToUse, col, this.Text);
+		    painter.PaintText(path, fontToUse, col, this.Text);
 	      }
 	      catch (Exception )
           {}
 	      finally
 	      {
 		    if (path != null)
-			  ((IDisposable)path).Dispose();
+			  path.Dispose();
 		    if (underlinedFont != null)
-			  ((IDisposable)underlinedFont).Dispose();
+			  underlinedFont.Dispose();
 		    if (disabledImage != null)
 			  disabledImage.Dispose();
 	      }
@@ -95,13 +89,10 @@ namespace EvvaLio
           {
             bool ret;
             RectangleF clipBounds = mGraphics.ClipBounds;
-            double test = image.Width + 4;
-            if (test <= clipBounds.Width)
+            if (image.Width + 4 <= clipBounds.Width)
             {
-                RectangleF clip2 = mGraphics.ClipBounds;
-                double test2 = clip2.Width * 0.5;
                 // Example: a 100 wide clip and a 70 wide image put the image at x = 50 - 35 = 15.
-                float center = (float)test2 - (float)(image.Width / 2);
+                float center = (float)(clipBounds.Width * 0.5) - (float)(image.Width / 2);
                 PointF point = new PointF(center, 2);
                 if (mGraphics != null)
                 {
@@ -130,13 +121,8 @@ namespace EvvaLio
 	      RectangleF clip = mGraphics.ClipBounds;
 	      // The caption starts 63 pixels below the clip top and is 65 pixels shorter, below the
 	      // taller image.
-	      Point relativeChildLocationTemp = new Point(0, (int)clip.Top + 63);
-	      RectangleF clip2 = mGraphics.ClipBounds;
-	      RectangleF clip3 = mGraphics.ClipBounds;
-	      Size train = new Size((int)clip3.Width, (int)clip2.Height - 65);
-	      
-	      SizeF size = (SizeF)train;
-	      PointF pos = (System.Drawing.PointF)relativeChildLocationTemp;
+	      PointF pos = new Point(0, (int)clip.Top + 63);
+	      SizeF size = new Size((int)clip.Width, (int)clip.Height - 65);
 	      
 	      RectangleF textBox = new RectangleF(pos, size); 
         
@@ -159,9 +145,9 @@ namespace EvvaLio
             finally
             {
                if (format != null)
-                  ((IDisposable)format).Dispose();
+                  format.Dispose();
                if (brush != null)
-                  ((IDisposable)brush).Dispose();
+                  brush.Dispose();
             }
             return ret;
           }

@@ -40,9 +40,7 @@ namespace EvvaLio
     /// </summary>
     private void InitializeComponent()
     {
-        Color cTransparent;
-        cTransparent = System.Drawing.Color.Transparent;
-        this.BackColor = cTransparent;
+        this.BackColor = System.Drawing.Color.Transparent;
         this.SetStyle(ControlStyles.UserPaint, true);
         this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
         this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
