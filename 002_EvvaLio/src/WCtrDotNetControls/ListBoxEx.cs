@@ -347,10 +347,8 @@ namespace WCtrDotNetControls
                 // get the item
                 ListBoxItemEx pItem = GetItemAt(loc);
 
-                // reconstruct the necessary objects
-                Point loc2 = new Point(e.X, e.Y);
                 // get the item index
-                int cIndex = GetItemIndexAt(loc2);
+                int cIndex = GetItemIndexAt(loc);
 
 
                 if ((pItem != null) && (cIndex != -1))
@@ -513,8 +511,8 @@ namespace WCtrDotNetControls
         [SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
         protected override void WndProc(ref Message message)
         {
-            IntPtr mSB_LINEUP = new IntPtr(0);
-            IntPtr mSB_LINEDOWN = new IntPtr(1);
+            IntPtr SB_LINEUP = new IntPtr(0);
+            IntPtr SB_LINEDOWN = new IntPtr(1);
 
             const Int32 WM_VSCROLL = 0x0115;
             const Int32 WM_MOUSEWHEEL = 0x020A;
@@ -525,14 +523,13 @@ namespace WCtrDotNetControls
             {
                 int X, Y;
                 // the wheel delta is stored in the high word
-                IntPtr param = message.WParam;
-                GetXYFromMessage(param, out X, out Y);
+                GetXYFromMessage(message.WParam, out X, out Y);
 
-                IntPtr scroll = mSB_LINEDOWN;
+                IntPtr scroll = SB_LINEDOWN;
                 // wheel turned away from the user scrolls up
                 if (Y > 0)
                 {
-                   scroll = mSB_LINEUP;
+                   scroll = SB_LINEUP;
                 }
 
                 // scroll by a single line

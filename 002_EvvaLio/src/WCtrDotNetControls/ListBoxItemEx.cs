@@ -458,7 +458,7 @@ namespace WCtrDotNetControls
             if (sb != null)
             {
 
-                bool isSmall = ((this.mItemType == tagItemTypes.kItemTypeSmall) ? true : false);
+                bool isSmall = this.mItemType == tagItemTypes.kItemTypeSmall;
 
                 StringFormat stringFormat = new StringFormat();
                 if (stringFormat != null)
@@ -518,7 +518,7 @@ namespace WCtrDotNetControls
                         {
                             // mTextFont has to be set through TextFont before drawing, because no
                             // constructor assigns it and its Size is read here.
-                            fSize = (float)this.mTextFont.Size;
+                            fSize = this.mTextFont.Size;
                         }
                         else
                         {
@@ -535,11 +535,11 @@ namespace WCtrDotNetControls
                             // vertical centring and word-ellipsis trimming.
                             if (isSmall != false)
                             {
-                                e.Graphics.DrawString(this.mTitle, titleFont, sb, (RectangleF)titleBounds, stringFormat);
+                                e.Graphics.DrawString(this.mTitle, titleFont, sb, titleBounds, stringFormat);
                             }
                             else
                             {
-                                e.Graphics.DrawString(this.mTitle, titleFont, sb, (RectangleF)titleBounds);
+                                e.Graphics.DrawString(this.mTitle, titleFont, sb, titleBounds);
                             }
                             titleFont.Dispose();
                         }
@@ -549,15 +549,14 @@ namespace WCtrDotNetControls
                     if ((isSmall == false) && (this.mMetaData != String.Empty))
                     {
 
-                        Rectangle metaBounds = new Rectangle(e.Bounds.X + 40, e.Bounds.Y + 22, e.Bounds.Width - 45, e.Bounds.Height - 29);
-                        textBounds = metaBounds;
+                        textBounds = new Rectangle(e.Bounds.X + 40, e.Bounds.Y + 22, e.Bounds.Width - 45, e.Bounds.Height - 29);
                         Font descFont = this.mTextFont;
                         // The description is drawn only when Tag is a ListBoxItemInfo. That
                         // object's mIsBold flag decides whether it is bold.
-                        ListBoxItemInfo lbii = this.mTag as ListBoxItemInfo;
-                        if ((descFont != null) && (lbii != null))
+                        ListBoxItemInfo info = this.mTag as ListBoxItemInfo;
+                        if ((descFont != null) && (info != null))
                         {
-                            if (lbii.mIsBold != false)
+                            if (info.mIsBold != false)
                             {
                                 descFont = new Font(descFont.FontFamily, descFont.Size, FontStyle.Bold);
                             }
@@ -570,7 +569,7 @@ namespace WCtrDotNetControls
 
                             if (sb != null)
                             {
-                                e.Graphics.DrawString(this.mMetaData, descFont, sb, (RectangleF)textBounds, stringFormat);
+                                e.Graphics.DrawString(this.mMetaData, descFont, sb, textBounds, stringFormat);
                             }
                             if (descFont != this.mTextFont)
                                 descFont.Dispose();
@@ -606,8 +605,7 @@ namespace WCtrDotNetControls
                 // The image is drawn at its own pixel size, 4 pixels in from the left edge.
                 Rectangle img = new Rectangle(e.Bounds.X + 4, y, imgWidth, imgHeight);
 
-                Image ic = this.mIcon;
-                e.Graphics.DrawImage(ic, img);
+                e.Graphics.DrawImage(this.mIcon, img);
             }
         }
 
@@ -692,21 +690,18 @@ namespace WCtrDotNetControls
             float lineStartX = x + radius;
 
             roundRect.AddLine(lineStartX, y, arcX, y);
-            float arcSize = radius * 2f;
             // The corner arcs use sweep starts of 270, 0, 90 and 180 degrees for the top-right,
             // bottom-right, bottom-left and top-left corners.
-            roundRect.AddArc(arcX, y, arcSize, arcSize, 270f, 90f);
+            roundRect.AddArc(arcX, y, diameter, diameter, 270f, 90f);
             float bottom = y + height;
             float arcY = bottom - diameter;
-            float rightEdge = right;
             float lineStartY = y + radius;
-            roundRect.AddLine(rightEdge, lineStartY, rightEdge, arcY);
-            roundRect.AddArc(arcX, arcY, arcSize, arcSize, 0f, 90f);
-            float bottomEdge = bottom;
-            roundRect.AddLine(arcX, bottomEdge, lineStartX, bottomEdge);
-            roundRect.AddArc(x, arcY, arcSize, arcSize, 90f, 90f);
+            roundRect.AddLine(right, lineStartY, right, arcY);
+            roundRect.AddArc(arcX, arcY, diameter, diameter, 0f, 90f);
+            roundRect.AddLine(arcX, bottom, lineStartX, bottom);
+            roundRect.AddArc(x, arcY, diameter, diameter, 90f, 90f);
             roundRect.AddLine(x, arcY, x, lineStartY);
-            roundRect.AddArc(x, y, arcSize, arcSize, 180f, 90f);
+            roundRect.AddArc(x, y, diameter, diameter, 180f, 90f);
             roundRect.CloseFigure();
             return roundRect;
         }

@@ -273,7 +273,7 @@ namespace WelcomeCenterUI
 
         private ListBoxItemEx SelectedListItem()
         {
-            int index = ((ListBox)mItemList).SelectedIndex;
+            int index = mItemList.SelectedIndex;
             return (index < 0) ? null : mItemList.GetItemAt(index);
         }
 
@@ -352,7 +352,7 @@ namespace WelcomeCenterUI
             for (int i = 0; selected != null && i < mItemList.GetNumberOfItems(); ++i)
             {
                 if (mItemList.GetItemAt(i).ToolTipText == selected.ToolTipText)
-                    ((ListBox)mItemList).SelectedIndex = i;
+                    mItemList.SelectedIndex = i;
             }
         }
 
@@ -474,7 +474,7 @@ namespace WelcomeCenterUI
                 // template is then removed. Only one list ever remains in the layout panel.
                 mItemList.Location = this.mItemListTemplate.Location;
                 mItemList.Size = this.mItemListTemplate.Size;
-                ((ListBox)this.mItemList).Font = this.mItemListTemplate.Font;
+                this.mItemList.Font = this.mItemListTemplate.Font;
                 this.mItemList.Anchor = this.mItemListTemplate.Anchor;
                 this.mItemList.FormattingEnabled = true;
                 this.mItemList.Name = "mItemList";
@@ -626,8 +626,7 @@ namespace WelcomeCenterUI
             if (attribId != null)
             {
                 // Convert.ToInt32 throws a FormatException when the id attribute is not numeric.
-                int id = Convert.ToInt32(attribId.Value);
-                data.mId = id;
+                data.mId = Convert.ToInt32(attribId.Value);
             }
             else
                 data.mId = -1;
@@ -825,7 +824,7 @@ namespace WelcomeCenterUI
         private void SetupFolderTreeNodes(XmlDocument xmlDoc, int tabId, bool showRootNode)
         {
             // make an array of tree nodes for later
-            ArrayList tmpsArr = new ArrayList();
+            ArrayList expandNodes = new ArrayList();
 
             // With the root shown, every folder hangs under one top node. Without it, each child
             // of the document element becomes its own top-level node.
@@ -835,11 +834,11 @@ namespace WelcomeCenterUI
                 String rootNodePath = xmlRootNode.Name;
                 TreeNode treeRootNode = new TreeNode(rootNodePath);
 
-                this.ConfigureTreeNode(xmlRootNode, treeRootNode, tabId, tmpsArr);
+                this.ConfigureTreeNode(xmlRootNode, treeRootNode, tabId, expandNodes);
                 this.mFolderTree.Nodes.Add(treeRootNode);
 
                 TreeNode newTreeNode = this.mFolderTree.Nodes[0];
-                AddNode(xmlRootNode, newTreeNode, tmpsArr);
+                AddNode(xmlRootNode, newTreeNode, expandNodes);
             }
             else
             {
@@ -852,24 +851,24 @@ namespace WelcomeCenterUI
                     if (xmlFolderNode != null)
                     {
                         TreeNode treeHeadNode = new TreeNode(xmlFolderNode.Name);
-                        this.ConfigureTreeNode(xmlFolderNode, treeHeadNode, tabId, tmpsArr);
+                        this.ConfigureTreeNode(xmlFolderNode, treeHeadNode, tabId, expandNodes);
                         this.mFolderTree.Nodes.Add(treeHeadNode);
 
-                        AddNode(xmlFolderNode, treeHeadNode, tmpsArr);
+                        AddNode(xmlFolderNode, treeHeadNode, expandNodes);
                     }
                 }
             }
 
             // expand nodes that need to be expanded
-            for (int i = 0; i < tmpsArr.Count; ++i)
+            for (int i = 0; i < expandNodes.Count; ++i)
             {
                 // Find matches on the Name key, which is the id string, and searches all
                 // descendants. This only works because ConfigureTreeNode stores the id as the
                 // node's Name.
-                TreeNode[] tempTreeArr = this.mFolderTree.Nodes.Find(tmpsArr[i].ToString(), true);
-                for (int j = 0; j < tempTreeArr.Length; ++j)
+                TreeNode[] matches = this.mFolderTree.Nodes.Find(expandNodes[i].ToString(), true);
+                for (int j = 0; j < matches.Length; ++j)
                 {
-                    TreeNode treeNode = tempTreeArr[j];
+                    TreeNode treeNode = matches[j];
                     if (treeNode != null) treeNode.Expand();
                 }
             }
@@ -927,7 +926,7 @@ namespace WelcomeCenterUI
             {
                 // Bold is added to the tree's existing font style instead of replacing it, so
                 // italic or underline settings carry over.
-                FontStyle fs = (FontStyle)this.mFolderTree.Font.Style | FontStyle.Bold;
+                FontStyle fs = this.mFolderTree.Font.Style | FontStyle.Bold;
                 treeHeadNode.NodeFont = new System.Drawing.Font(this.mFolderTree.Font.Name, this.mFolderTree.Font.Size, fs, this.mFolderTree.Font.Unit);
             }
 
@@ -975,15 +974,15 @@ namespace WelcomeCenterUI
                     Color inputColor;
                     using (Bitmap narrowCopy = new Bitmap(mFolderMetaBkgndNarrow))
                         inputColor = narrowCopy.GetPixel(0, 0);
-                    using (SolidBrush blownApartImageBkgnd = new SolidBrush(inputColor))
+                    using (SolidBrush backgroundBrush = new SolidBrush(inputColor))
                     {
                         // fill background color
                         Rectangle fillRect = new Rectangle(new Point(0, 0), bkImage.Size);
-                        gs.FillRectangle(blownApartImageBkgnd, fillRect);
+                        gs.FillRectangle(backgroundBrush, fillRect);
 
                         // draw the existing image on top
-                        Rectangle locationInRealtion = new Rectangle(this.mLayoutPnl.Width - mFolderMetaBkgndNarrow.Width, 0, mFolderMetaBkgndNarrow.Width, mFolderMetaBkgndNarrow.Height);
-                        gs.DrawImage(mFolderMetaBkgndNarrow, locationInRealtion);
+                        Rectangle imageRect = new Rectangle(this.mLayoutPnl.Width - mFolderMetaBkgndNarrow.Width, 0, mFolderMetaBkgndNarrow.Width, mFolderMetaBkgndNarrow.Height);
+                        gs.DrawImage(mFolderMetaBkgndNarrow, imageRect);
 
                         mFolderMetaBkgndWide = bkImage;
                         gs.Dispose();
@@ -1126,10 +1125,10 @@ namespace WelcomeCenterUI
 
             // we're only going to update nodes that have valid ids (otherwise, they're
             // probably just categories for their children folder nodes){
-            TreeNode ctrl = e.Node;
+            TreeNode node = e.Node;
             // Only nodes with an id of 0 or above load meta data, items and a banner. Selecting a
             // -1 category node leaves the current view unchanged.
-            int id = Int32.Parse(ctrl.Name);
+            int id = Int32.Parse(node.Name);
 
             if (id >= 0)
             {
@@ -1137,7 +1136,7 @@ namespace WelcomeCenterUI
                 // Remembers the selected folder per tab so that switching tabs can restore it.
                 mCurrentFolderIds[tabId] = id;
 
-                ShowMetaDataString(id, ctrl.Text);
+                ShowMetaDataString(id, node.Text);
                 SetupItemsList(id);
                 SetNodeBannerBackground(id);
             }
@@ -1186,8 +1185,8 @@ namespace WelcomeCenterUI
                 // list just receives focus.
                 if (mItemList.Items.Count > 0)
                 {
-                    if (((ListBox)mItemList).SelectedIndex < 0)
-                        ((ListBox)mItemList).SelectedIndex = 0;
+                    if (mItemList.SelectedIndex < 0)
+                        mItemList.SelectedIndex = 0;
                 }
 
                 mItemList.Focus();
@@ -1246,9 +1245,7 @@ namespace WelcomeCenterUI
 
         private void mFolderTree_MouseDown(object sender, MouseEventArgs e)
         {
-            Point mouseLoc = e.Location;
-
-            TreeNode selNode = mFolderTree.GetNodeAt(mouseLoc);
+            TreeNode selNode = mFolderTree.GetNodeAt(e.Location);
 
             if (null != selNode)
             {
