@@ -420,7 +420,7 @@ namespace WPFControls
             get
             {
                 if (DataPadInterop != null)
-                    return new CultureInfo(Convert.ToInt32(((IADIGridControlInterop)DataPadInterop).GetLCID()));
+                    return new CultureInfo(Convert.ToInt32(DataPadInterop.GetLCID()));
                 return null;
             }
         }
@@ -525,7 +525,7 @@ namespace WPFControls
         /// </summary>
         public void SetCellValue(int r, int c, string val)
         {
-            ((RALDARENGridControlInterop)mHost).OnCallSetCellValue(val, CurrentGrid.CellSelection.FocusRow, CurrentGrid.CellSelection.FocusCol);
+            mHost.OnCallSetCellValue(val, CurrentGrid.CellSelection.FocusRow, CurrentGrid.CellSelection.FocusCol);
         }
 
         /// <summary>
@@ -1179,7 +1179,7 @@ namespace WPFControls
 
         public void OnEndResizeSelection(int oldStartRow, int oldEndRow, int oldStartColumn, int oldEndColumn)
         {
-            ((RALDARENGridControlInterop)mHost).OnResizeSelection(WorkSheet, oldStartRow, oldEndRow, oldStartColumn, oldEndColumn);
+            mHost.OnResizeSelection(WorkSheet, oldStartRow, oldEndRow, oldStartColumn, oldEndColumn);
         }
 
         public void OnDelete()
@@ -2347,7 +2347,7 @@ namespace WPFControls
         
         protected virtual void DoClearContents()
         {
-            ((RALDARENGridControlInterop)mHost).OnDeleteCellSelectionData();
+            mHost.OnDeleteCellSelectionData();
             if (CurrentGrid != null) CurrentGrid.View.FocusGrid();
         }
         

@@ -477,8 +477,8 @@ namespace WPFControls
                 int idx;
                 for (idx = 0; idx < numUserCols; idx++)
                 {
-                    AddTableCell(tempRow, DataSource.GetCellValue(wksh, 0, (int)idx, true),
-                        (int)idx + 1, 0, 1, ((int)idx + 1), HorizontalAlignment.Left);
+                    AddTableCell(tempRow, DataSource.GetCellValue(wksh, 0, idx, true),
+                        idx + 1, 0, 1, (idx + 1), HorizontalAlignment.Left);
                 }
             }
 
@@ -517,7 +517,7 @@ namespace WPFControls
                 for (idx = 0; idx < numUserCols; idx++)
                 {
                     AddTableCell(tempRow, _documentSource.VM.GetColumnHeaderText(idx, ""),
-                        (int)idx + 1, 0, 1, ((int)idx + 1), HorizontalAlignment.Left);
+                        idx + 1, 0, 1, (idx + 1), HorizontalAlignment.Left);
                 }
             }
 
