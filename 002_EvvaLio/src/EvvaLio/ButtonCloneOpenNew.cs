@@ -105,7 +105,7 @@ namespace EvvaLio
          RectangleF clipBounds = mGraphics.ClipBounds;
          if (image.Width + 4 <= clipBounds.Width)
          {
-            float center = (float)(clipBounds.Width * 0.5) - (float)(image.Width / 2);
+            float center = (float)(clipBounds.Width * 0.5) - image.Width / 2;
             PointF point = new PointF(center, 4);
             if (mGraphics != null)
             {

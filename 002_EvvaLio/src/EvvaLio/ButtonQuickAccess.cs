@@ -92,7 +92,7 @@ namespace EvvaLio
             if (image.Width + 4 <= clipBounds.Width)
             {
                 // Example: a 100 wide clip and a 70 wide image put the image at x = 50 - 35 = 15.
-                float center = (float)(clipBounds.Width * 0.5) - (float)(image.Width / 2);
+                float center = (float)(clipBounds.Width * 0.5) - image.Width / 2;
                 PointF point = new PointF(center, 2);
                 if (mGraphics != null)
                 {
