@@ -245,9 +245,9 @@ internal partial class Module1
             // The count is decremented and compared before the exit callbacks run, so dr is called
             // only by the last domain to unload, and the decision is not affected by anything the
             // callbacks do.
-            bool t = Interlocked.Decrement(ref au) == 0;
+            bool lastDomain = Interlocked.Decrement(ref au) == 0;
             _app_exit_callback();
-            if (t)
+            if (lastDomain)
             {
                 dr();
             }
@@ -262,9 +262,9 @@ internal partial class Module1
         {
             // This undoes the increment made in Initialize, so a failed load leaves the shared
             // counter where it was before this domain started.
-            bool flag = Interlocked.Decrement(ref au) == 0;
+            bool lastDomain = Interlocked.Decrement(ref au) == 0;
             UninitializeAppDomain();
-            if (flag)
+            if (lastDomain)
             {
                 dr();
             }
@@ -283,7 +283,7 @@ internal partial class Module1
     {
         // The flag records whether the counter was really incremented, so the catch block rolls
         // back only what was done.
-        bool flag = false;
+        bool incremented = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -300,13 +300,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref au);
-                flag = true;
+                incremented = true;
             }
             dn(t);
         }
         catch (Exception exception)
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(t, exception);
             }
@@ -342,26 +342,23 @@ internal partial class Module1
     {
         // The handle is rebuilt from the 32-bit value stored by AllocateRoot, which must have been
         // called first; freeing twice would use a handle that has already been released.
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal static unsafe c* SetRootTarget(c* t, string obj)
     {
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Target = obj;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        handle.Target = obj;
         return t;
     }
 
     internal static unsafe string GetRootTarget(c* t)
     {
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        return (string)gCHandle.Target;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        return (string)handle.Target;
     }
 
     [DebuggerStepThrough]
@@ -371,8 +368,7 @@ internal partial class Module1
         // null before unboxing.
         if (globalLockHandle != null)
         {
-            IntPtr value = new IntPtr(globalLockHandle);
-            return GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(new IntPtr(globalLockHandle));
         }
         return null;
     }
@@ -424,9 +420,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (EnsureGlobalLock() == flag)
+        if (EnsureGlobalLock())
         {
             // 128 bytes give 32 entries of 4 bytes each, which matches the 32 recorded as the list
             // size on a 32-bit process.
@@ -446,8 +441,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (EnsureGlobalLock() == flag)
+        if (EnsureGlobalLock())
         {
             IntPtr context = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer((void*)context);
@@ -475,58 +469,49 @@ internal partial class Module1
 
     internal unsafe static void DataPadRefreshPartialUI(DataPadControlHolder* t)
     {
-        // Offset 8 of the holder stores the 32-bit value of a GCHandle whose target is the WPF
-        // DataPadControl. Every DataPad forwarder below reads it the same way.
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).RefreshPartialUI();
+        // The holder's Control slot, at offset 8, stores the 32-bit value of a GCHandle whose target
+        // is the WPF DataPadControl. Every DataPad forwarder below reads it the same way.
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).RefreshPartialUI();
     }
 
     internal unsafe static void DataPadRefreshAllUI(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).RefreshAllUI();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).RefreshAllUI();
     }
 
     internal unsafe static void DataPadUpdateAndShowSelection(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).UpdateAndShowSelection();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).UpdateAndShowSelection();
     }
 
     internal unsafe static void DataPadIndicateSetupColumn(DataPadControlHolder* t, int col)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).IndicateSetupColumn(col);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).IndicateSetupColumn(col);
     }
 
     internal unsafe static void DataPadEnsureSelectionVisible(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).EnsureSelectionVisible();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).EnsureSelectionVisible();
     }
 
     internal unsafe static void DataPadRefreshSheets(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).RefreshSheets();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).RefreshSheets();
     }
 
     internal unsafe static void DataPadClose(DataPadControlHolder* t)
     {
         // The control is notified of the close before it is disposed, so its close handling still
         // runs on a live object.
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).OnViewClose();
-        nint value2 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle2 = (GCHandle)value2;
-        IDisposable disposable = (IDisposable)gCHandle2.Target;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).OnViewClose();
+        IDisposable disposable = (IDisposable)handle.Target;
         // The cast throws if the target does not implement IDisposable, so this check only skips a
         // null target.
         if (disposable != null)
@@ -541,122 +526,98 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void DataPadFinishedCreating(DataPadControlHolder* t, int sx, int sy)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).FinishedCreating = true;
-        nint value2 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle2 = (GCHandle)value2;
-        ((FrameworkElement)gCHandle2.Target).Width = sx + 4;
-        nint value3 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle3 = (GCHandle)value3;
-        ((FrameworkElement)gCHandle3.Target).Height = sy + 4;
-        nint value4 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle4 = (GCHandle)value4;
-        ((UIElement)gCHandle4.Target).InvalidateVisual();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).FinishedCreating = true;
+        ((FrameworkElement)handle.Target).Width = sx + 4;
+        ((FrameworkElement)handle.Target).Height = sy + 4;
+        ((UIElement)handle.Target).InvalidateVisual();
         // UpdateLayout forces the new size to be measured and arranged right away instead of at
         // the next layout pass.
-        nint value5 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle5 = (GCHandle)value5;
-        ((UIElement)gCHandle5.Target).UpdateLayout();
+        ((UIElement)handle.Target).UpdateLayout();
     }
 
     internal unsafe static void DataPadSetWorkSheet(DataPadControlHolder* t, int sheet)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).SetWorkSheet(sheet);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).SetWorkSheet(sheet);
     }
 
     internal unsafe static void DataPadOnDeleteKeyDown(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).OnDeleteKeyDown();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).OnDeleteKeyDown();
     }
 
     internal unsafe static void DataPadResizeColumn(DataPadControlHolder* t, int col, double size)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).ResizeColumn(col, size);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).ResizeColumn(col, size);
     }
 
     internal unsafe static void DataPadSetFocusCell(DataPadControlHolder* t, int sheet, int row, int col)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).SetFocusCell(sheet, row, col);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).SetFocusCell(sheet, row, col);
     }
 
     internal unsafe static void DataPadPrint(DataPadControlHolder* t, char* title)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
         // title must point to a null-terminated UTF-16 string, because new string reads until it
         // finds a zero char.
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).Print(new string(title));
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).Print(new string(title));
     }
 
     internal unsafe static void DataPadPrintPreview(DataPadControlHolder* t, char* title)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).PrintPreview(new string(title));
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).PrintPreview(new string(title));
     }
 
     internal unsafe static void DataPadUpdate(DataPadControlHolder* t, int flags)
     {
         // Only bit 0 of the flags is passed on to the update; all other bits are ignored.
         global::WPFControls.DPUpdateType obj = new global::WPFControls.DPUpdateType((flags & 1) != 0);
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).UpdateDP(obj);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).UpdateDP(obj);
     }
 
     internal unsafe static void DataPadSetEditMode(DataPadControlHolder* t, [MarshalAs(UnmanagedType.U1)] bool editMode)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).SetEditMode(editMode);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).SetEditMode(editMode);
     }
 
     internal unsafe static void DataPadSetFocus(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((UIElement)gCHandle.Target).Focus();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((UIElement)handle.Target).Focus();
     }
 
     internal unsafe static void DataPadSelectAll(DataPadControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).SelectAll();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).SelectAll();
     }
 
     internal unsafe static void DataPadBumpColumnProgress(DataPadControlHolder* t, int col)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).BumpColumnProgress(col);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).BumpColumnProgress(col);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool DataPadHandleCommand(DataPadControlHolder* t, int cmd)
     {
-        bool result;
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
         // The return value tells the native caller whether the control handled the command.
-        result = ((global::WPFControls.DataPadControl)gCHandle.Target).HandleCommand(cmd);
-        return result;
+        return ((global::WPFControls.DataPadControl)handle.Target).HandleCommand(cmd);
     }
 
     internal unsafe static void DataPadSetShowFormulae(DataPadControlHolder* t, [MarshalAs(UnmanagedType.U1)] bool show)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((global::WPFControls.DataPadControl)gCHandle.Target).SetShowFormulae(show);
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((global::WPFControls.DataPadControl)handle.Target).SetShowFormulae(show);
     }
 
     /// <summary>
@@ -697,11 +658,10 @@ internal partial class Module1
 
     internal unsafe static void TableViewClose(TableViewControlHolder* t)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
         // The pattern test makes a null or non-disposable target a no-op, unlike DataPadClose,
         // which casts directly.
-        if (gCHandle.Target is IDisposable disposable)
+        if (handle.Target is IDisposable disposable)
         {
             disposable.Dispose();
         }
@@ -709,18 +669,11 @@ internal partial class Module1
 
     internal unsafe static void TableViewFinishedCreating(TableViewControlHolder* t, int sx, int sy)
     {
-        nint value = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle = (GCHandle)value;
-        ((FrameworkElement)gCHandle.Target).Width = sx + 4;
-        nint value2 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle2 = (GCHandle)value2;
-        ((FrameworkElement)gCHandle2.Target).Height = sy + 4;
-        nint value3 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle3 = (GCHandle)value3;
-        ((UIElement)gCHandle3.Target).InvalidateVisual();
-        nint value4 = new IntPtr(*(int*)((nint)t + 8));
-        GCHandle gCHandle4 = (GCHandle)value4;
-        ((UIElement)gCHandle4.Target).UpdateLayout();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(t->Control));
+        ((FrameworkElement)handle.Target).Width = sx + 4;
+        ((FrameworkElement)handle.Target).Height = sy + 4;
+        ((UIElement)handle.Target).InvalidateVisual();
+        ((UIElement)handle.Target).UpdateLayout();
     }
 
     internal unsafe static void TableViewSetWorkSheet(TableViewControlHolder* t, int sheet)
@@ -755,41 +708,37 @@ internal partial class Module1
     internal unsafe static bool TableViewHandleCommand(TableViewControlHolder* t, int cmdId)
     {
         // Commands are always reported as not handled.
-        bool result = false;
-        return result;
+        return false;
     }
 
     internal unsafe static InteropSupport.PosPointF* TableViewGetPosition(TableViewControlHolder* t, InteropSupport.PosPointF* r)
     {
-        *(double*)r = 0.0;
-        *(double*)((nint)r + 8) = 0.0;
+        r->X = 0.0;
+        r->Y = 0.0;
         return r;
     }
 
     [DebuggerStepThrough]
     internal unsafe static void FreeRoot(o* t)
     {
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal unsafe static void FreeRoot(p* t)
     {
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal unsafe static void FreeRoot(q* t)
     {
-        nint value = new IntPtr(*(int*)t);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)t));
+        handle.Free();
         *(int*)t = 0;
     }
 
