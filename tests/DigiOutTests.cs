@@ -237,7 +237,7 @@ namespace Tests
 				Assert.True(rows[1].HasError());
 				Click(rows[2], "mAddRemove");
 				Assert.False(rows[1].HasError());
-				Click(form, "Help");
+				Click(form, "mHelp");
 				Assert.Contains("help", mHost.Calls);
 			});
 		}

@@ -35,7 +35,7 @@ namespace DigiOut
 		public System.Windows.Forms.ErrorProvider mErrorProvider;
 
 		private unsafe ConfigurationCallback* mHost;
-		private System.Windows.Forms.Button Help;
+		private System.Windows.Forms.Button mHelp;
 		private IContainer components;
 
 		private Color mPanelBorderCol;
@@ -253,7 +253,7 @@ namespace DigiOut
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DOutSetupForm));
-            this.Help = new System.Windows.Forms.Button();
+            this.mHelp = new System.Windows.Forms.Button();
             this.mBitLblImages = new System.Windows.Forms.ImageList(this.components);
             this.mErrorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.mHeaderPH = new System.Windows.Forms.Panel();
@@ -298,15 +298,15 @@ namespace DigiOut
             ConfigLabel.BackColor = System.Drawing.Color.Transparent;
             ConfigLabel.Name = "mConfigLabel";
             // 
-            // Help
+            // mHelp
             // 
-            this.Help.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
-            resources.ApplyResources(this.Help, "Help");
-            this.Help.CausesValidation = false;
-            this.Help.Name = "Help";
-            this.mToolTip.SetToolTip(this.Help, resources.GetString("Help.ToolTip"));
-            this.Help.UseVisualStyleBackColor = true;
-            this.Help.Click += new System.EventHandler(this.ShowHelp);
+            this.mHelp.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
+            resources.ApplyResources(this.mHelp, "Help");
+            this.mHelp.CausesValidation = false;
+            this.mHelp.Name = "Help";
+            this.mToolTip.SetToolTip(this.mHelp, resources.GetString("Help.ToolTip"));
+            this.mHelp.UseVisualStyleBackColor = true;
+            this.mHelp.Click += new System.EventHandler(this.ShowHelp);
             // 
             // mBitLblImages
             // 
@@ -434,7 +434,7 @@ namespace DigiOut
             this.CausesValidation = false;
             this.Controls.Add(this.mHeaderPH);
             this.Controls.Add(this.mListPH);
-            this.Controls.Add(this.Help);
+            this.Controls.Add(this.mHelp);
             this.Controls.Add(OkBtn);
             this.Controls.Add(CancelBtn);
             this.MaximizeBox = false;
